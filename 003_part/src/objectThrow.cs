@@ -1,0 +1,92 @@
+using UnityEngine;
+using System;
+
+[System.Serializable]
+[RequireComponent(typeof(AudioSource))]
+public class objectThrow : MonoBehaviour
+{
+    
+    [NonSerialized]
+    public static float throwTimer;
+    [NonSerialized]
+    public static bool throwBoolean;
+    public AudioClip throwSound;
+    public Rigidbody thrownObject;
+    public GameObject throwUItarget;
+    public float throwRespawmTime = 1;
+    public float throwForce;
+    public Vector3 throwPosOffset;
+    public string thrownObjectName;
+    public float upVectorScalar = 1;
+    
+    [NonSerialized]
+    static public bool canThrow=true;
+    public float velMax;
+    [NonSerialized]
+    public static float fireVel=.1f;
+
+    /// <summary>
+    /// throwBoolean and throwTimer are static, so every instance shares one respawn cycle. The
+    /// target stays hidden while the flag is set and reappears once the timer passes
+    /// throwRespawmTime.
+    /// </summary>
+    public void Update () 
+    {	
+       if(throwBoolean && throwTimer > throwRespawmTime)
+       {
+           throwTimer = 0;
+           throwUItarget.renderer.enabled = true;
+           throwUItarget.collider.enabled = true;
+           throwBoolean = false;
+       }
+       else if(throwBoolean)
+       {
+           throwUItarget.renderer.enabled = false;
+           throwUItarget.collider.enabled = false;
+           throwTimer+=Time.deltaTime;
+       }
+    }
+
+	public void EmitInDirection(Vector3 vDirXY_VelZ)
+	{
+		// x is mirrored, then the swipe is flattened to a unit XY direction and tilted toward -z.
+		// A swipe of (1,0) gives about (-0.707, 0, -0.707).
+		Vector3 vFire = new Vector3(-vDirXY_VelZ.x, vDirXY_VelZ.y, 0);
+		vFire = Vector3.Normalize(vFire);
+		vFire.z = -1;
+		vFire = Vector3.Normalize(vFire);
+
+		// z carries the swipe speed. It is capped at velMax, with no lower bound.
+		fireVel = vDirXY_VelZ.z;
+		if(fireVel > velMax)
+			fireVel=velMax;
+			
+		Fire(vFire, fireVel);
+	}
+
+	public void Fire(Vector3 vDir, float fVel)
+	{
+		audio.pitch = UnityEngine.Random.Range(0.9f, 1.2f);
+		audio.PlayOneShot(throwSound);
+		throwBoolean = true;
+		// This runs after normalising, so the force vector is no longer unit length.
+		vDir.y = vDir.y*upVectorScalar;
+		Rigidbody nRb = Instantiate(thrownObject, transform.position, UnityEngine.Random.rotation) as Rigidbody;
+
+		nRb.rigidbody.mass = 0.1f;
+        
+        Vector3 nPos = nRb.position;
+        nPos.x = nPos.x+throwPosOffset.x;
+        nRb.position = nPos;
+        nPos = nRb.position;
+        nPos.y = nPos.y+throwPosOffset.y;
+        nRb.position = nPos;
+        nPos = nRb.position;
+        nPos.z = nPos.z+throwPosOffset.z;
+        nRb.position = nPos;
+		
+        nRb.rigidbody.AddForce(vDir*throwForce*fVel);
+        // This name must equal objectTidy.tidyName for the copy to be destroyed.
+        nRb.name = thrownObjectName;
+	}
+}
