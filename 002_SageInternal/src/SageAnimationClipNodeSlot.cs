@@ -118,7 +118,7 @@ namespace SageInternal
 		{
 			base.OnGraphStatusChanged(oldStatus, newStatus);
 
-			if (newStatus == SageStatus.Playing)
+			if (newStatus == SageStatus.Starting)
 			{
 				EnableAnimState();
 				SetAnimState(0f, FinalSpeed, BlendGraph.ParentGraph.Layer, (AnimationBlendMode)BlendGraph.ParentGraph.BlendMode, BlendGraph.WrapMode, true);

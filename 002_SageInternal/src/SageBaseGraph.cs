@@ -526,7 +526,7 @@ namespace SageInternal
 			ClearAllNodes();
 			for (int nodeIndex = 0; nodeIndex < config.NodeConfigs.Count; nodeIndex++)
 			{
-				SageNodeType nodeType = (SageNodeType)config.NodeConfigs[nodeIndex].NodeConfig.Ints.Get("NodeType", (int)SageNodeType.Default);
+				SageNodeType nodeType = (SageNodeType)config.NodeConfigs[nodeIndex].NodeConfig.Ints.Get("NodeType", (int)SageNodeType.Base);
 				SageFactory.CreateNode(this, nodeType, config.NodeConfigs[nodeIndex]);
 			}
 		}

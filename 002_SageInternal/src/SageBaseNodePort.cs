@@ -273,8 +273,9 @@ namespace SageInternal
 		{
 			if (PortDirection == SageNodePortDirection.Output)
 			{
-                // On pause the value is pushed again; then all links hear the status change.
-                if (newStatus == SageStatus.Paused)
+                // On start the value is pushed again, so link targets start from it; then all
+                // links hear the status change.
+                if (newStatus == SageStatus.Starting)
 				{
 					for (int i = 0; i < Links.Count; ++i)
 					{

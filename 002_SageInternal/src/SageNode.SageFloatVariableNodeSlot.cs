@@ -59,7 +59,7 @@ namespace SageInternal
 			DestroyDelegate();
 			
 			// Subscribes only while the owning graph is not stopped; a stopped graph subscribes
-			// later when its status changes to Started.
+			// later when its status changes to Starting.
 			if( m_oFloatVariable != null && m_oOnChangedDelegate == null && Graph != null && Graph.Status != SageStatus.Stopped )
 			{
 				m_oOnChangedDelegate = new OnSageVariableChangedDelegate(OnVariableChanged);
@@ -122,7 +122,7 @@ namespace SageInternal
 			base.OnGraphStatusChanged(oldStatus, newStatus);
 			
 			// If we're just starting up, create our delegates
-			if( newStatus == SageStatus.Started )
+			if( newStatus == SageStatus.Starting )
 			{
 				CreateDelegate();
 			}

@@ -140,6 +140,21 @@ namespace SageInternal
         }
 
 		/// <summary>
+        /// Adds an object to the heap, after the items that compare equal to it, so the highest
+        /// priority item stays at index 0.
+        /// </summary>
+		/// <param name="obj">The object to add to the heap</param>
+        public void Add(T obj)
+        {
+            int index = m_oList.Count;
+            while (index > 0 && m_oComparer.Compare(m_oList[index - 1], obj) > 0)
+            {
+                index--;
+            }
+            m_oList.Insert(index, obj);
+        }
+
+		/// <summary>
         /// Removes a given object from the heap. For pathfinding needs, the ordering
 		/// of the heap after removing the item is unimportant.
         /// </summary>

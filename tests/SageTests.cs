@@ -1,0 +1,248 @@
+using System.Collections.Generic;
+using SageInternal;
+using UnityEngine;
+using Xunit;
+
+// The Sage animation library, through SageController on the SoldierSL library as the player
+// builds the soldier.
+public class SageTests : Scene
+{
+	private SageController Soldier()
+	{
+		Play("new Soldier", "add Soldier SageController",
+			"asset SoldierSL SageLibraryAsset \"" + Root + "/001_AnimationOrTween/SoldierSL.json\"",
+			"set Soldier SageController.libraryAsset SoldierSL", "set Soldier SageController.movementTarget Soldier");
+		foreach (string clip in new[] { "Idle", "IdleLook", "RunLeft", "RunForward", "RunRight", "Jump", "Fire", "Reload", "ArmsFire" })
+		{
+			Play("clip Soldier " + clip + " 0.5");
+		}
+		Play("frames 2");
+		return Find("Soldier").GetComponent<SageController>();
+	}
+
+	private float Weight(string clip)
+	{
+		AnimationState state = Find("Soldier").animation[clip];
+		return state.enabled ? state.weight : 0f;
+	}
+
+	[Fact]
+	public void StartActiveMachineDrivesTheAnimation()
+	{
+		SageController sage = Soldier();
+		Play("frames 10");
+
+		Assert.True(sage.IsStateMachineActive("Main"));
+		Assert.False(sage.IsStateMachineActive("Arms"));
+		Assert.Equal("Idle", sage.GetStateMachineCurrentState("Main"));
+		Assert.Equal(1f, Weight("Idle") + Weight("IdleLook"), 3);
+	}
+
+	[Fact]
+	public void FloatVariablesChangeAtTheirRateUnlessInstant()
+	{
+		SageController sage = Soldier();
+
+		Assert.True(sage.SetFloat("Direction", 90f));
+		Play("frames 1");
+		Assert.Equal(720f * 0.033f, sage.GetFloat("Direction"), 2);
+		Assert.True(sage.SetFloat("Direction", -90f, true));
+		Assert.Equal(-90f, sage.GetFloat("Direction"));
+		Assert.True(sage.SetFloat("Speed", 5f));
+		Assert.Equal(1.5f, sage.GetFloat("Speed"));
+
+		Assert.False(sage.SetFloat("Height", 1f));
+		Assert.Contains("Unable to find variable on Sage Controller, \"Height\"", Output);
+		SageFactory.CreateVariable(sage.LibraryRuntime, SageVariableType.None).ReadFromConfig(new SageVariableConfig());
+		Assert.False(sage.SetFloat("Default", 1f));
+		Assert.Contains("Invalid variable type found on Sage Controller, \"Default\"", Output);
+	}
+
+	[Fact]
+	public void StateMachinesStartAndStop()
+	{
+		SageController sage = Soldier();
+
+		Assert.True(sage.StartStateMachine("arms", 0.1f, "Fire"));
+		Play("frames 5");
+		Assert.True(sage.IsStateMachineActive("Arms"));
+		Assert.Equal("Fire", sage.GetStateMachineCurrentState("Arms"));
+		Assert.Equal(1f, Weight("ArmsFire"), 3);
+		Assert.Equal(1, Find("Soldier").animation["ArmsFire"].layer);
+
+		Assert.True(sage.StopStateMachine("Arms", 0.1f));
+		Assert.False(sage.IsStateMachineActive("Arms"));
+		Play("frames 5");
+		Assert.False(Find("Soldier").animation["ArmsFire"].enabled);
+
+		Assert.True(sage.StopAllStateMachines());
+		Assert.False(sage.IsStateMachineActive("Main"));
+		Assert.False(sage.StopStateMachine("Main"));
+		Assert.False(sage.StartStateMachine("Legs"));
+	}
+
+	[Fact]
+	public void TransitionsFollowTheStatesRules()
+	{
+		SageController sage = Soldier();
+
+		// Idle reaches Jump only through a running Move.
+		Assert.False(sage.TransistionToState("Main", "Jump"));
+		sage.SetFloat("Speed", 1f);
+		Play("frames 3");
+		Assert.Equal("Move", sage.GetStateMachineCurrentState("Main"));
+		Assert.True(sage.TransistionToState("Main", "Jump"));
+		Assert.Equal("Jump", sage.GetStateMachineCurrentState("Main"));
+
+		// A jump that plays out goes back to Move, and stopping goes back to Idle.
+		Play("frames 20");
+		Assert.Equal("Move", sage.GetStateMachineCurrentState("Main"));
+		sage.SetFloat("Speed", 0f);
+		Play("frames 3");
+		Assert.Equal("Idle", sage.GetStateMachineCurrentState("Main"));
+
+		Assert.True(sage.ForceState("Main", "Reload"));
+		Assert.Equal("Reload", sage.GetStateMachineCurrentState("Main"));
+		Assert.False(sage.ForceState("Main", "Crouch"));
+	}
+
+	[Fact]
+	public void MoveBlendsItsClipsByDirectionAndSpeed()
+	{
+		SageController sage = Soldier();
+		sage.SetFloat("Direction", 90f, true);
+		sage.SetFloat("Speed", 1.5f);
+		Play("frames 20");
+
+		Assert.Equal(1f, Weight("RunRight"), 3);
+		Assert.Equal(0f, Weight("RunForward"), 3);
+		Assert.Equal(1.5f, Find("Soldier").animation["RunRight"].speed, 3);
+		Assert.True(Find("Soldier").transform.position.z > 0.5f);
+	}
+
+	[Fact]
+	public void TriggerMessageMovesActiveGraphs()
+	{
+		SageController sage = Soldier();
+		Play("send Soldier Trigger StartFire", "frames 1");
+		Assert.Equal("Fire", sage.GetStateMachineCurrentState("Main"));
+
+		Play("frames 40");
+		Assert.Equal("Idle", sage.GetStateMachineCurrentState("Main"));
+	}
+
+	[Fact]
+	public void SuspendPlaysAnAnimationThenResumes()
+	{
+		SageController sage = Soldier();
+
+		Assert.True(sage.SetGlobalSpeed(2f));
+		Play("frames 1");
+		Assert.Equal(2f, sage.GetGlobalSpeed());
+		AnimationState idle = Find("Soldier").animation["Idle"].enabled ? Find("Soldier").animation["Idle"] : Find("Soldier").animation["IdleLook"];
+		Assert.Equal(2f, idle.speed);
+
+		Assert.False(sage.SuspendAndPlayAnimation("Wave", 1f, 0.1f, 0.1f));
+		Assert.True(sage.SuspendAndPlayAnimation("Reload", 1f, 0.1f, 0.1f));
+		Assert.True(sage.IsSuspended());
+		Assert.False(sage.Suspend(0.1f));
+		Play("frames 6");
+		Assert.Equal(1f, Weight("Reload"), 3);
+		Assert.Equal(0f, Weight("Idle") + Weight("IdleLook"), 3);
+
+		Play("frames 20");
+		Assert.False(sage.IsSuspended());
+		Assert.False(Find("Soldier").animation["Reload"].enabled);
+		Assert.Equal(1f, Weight("Idle") + Weight("IdleLook"), 3);
+
+		Assert.True(sage.Suspend(0f));
+		Play("frames 1");
+		Assert.Equal(0f, Weight("Idle") + Weight("IdleLook"), 3);
+		Assert.True(sage.Resume(0f));
+		Play("frames 1");
+		Assert.Equal(1f, Weight("Idle") + Weight("IdleLook"), 3);
+	}
+
+	[Fact]
+	public void StateDelegatesHearEnterUpdateAndExit()
+	{
+		SageController sage = Soldier();
+		List<string> heard = new List<string>();
+		Assert.True(sage.SetStateEnteredDelegate("Main", "Fire", () => heard.Add("entered")));
+		Assert.True(sage.SetStateUpdatedDelegate("Main", "Fire", dt => heard.Add("updated")));
+		Assert.True(sage.SetStateExitedDelegate("Main", "Fire", () => heard.Add("exited")));
+		Assert.False(sage.SetStateEnteredDelegate("Main", "Crouch", () => { }));
+
+		sage.ForceState("Main", "Fire");
+		Play("frames 2");
+		sage.ForceState("Main", "Idle");
+
+		Assert.Equal(new[] { "entered", "updated", "updated", "exited" }, heard.ToArray());
+	}
+
+	[Fact]
+	public void FactoryBuildsLibrariesAndTheirConfigRoundTrips()
+	{
+		List<string> events = new List<string>();
+		LibraryAddedDelegate added = l => events.Add("library");
+		NodeLinkAddedDelegate linked = l => events.Add("link");
+		SageFactory.OnLibraryAdded += added;
+		SageFactory.OnNodeLinkAdded += linked;
+		try
+		{
+			ISageLibrary library = SageFactory.CreateLibrary();
+			ISageFloatVariable speed = (ISageFloatVariable)SageFactory.CreateVariable(library, SageVariableType.Float);
+			ISageBlendGraph graph = (ISageBlendGraph)SageFactory.CreateGraph(library, SageGraphType.Blend);
+			ISageNode variableNode = SageFactory.CreateNode(graph, SageNodeType.FloatVariable);
+			((SageFloatVariableNodeSlot)variableNode.Slots[0]).FloatVariable = speed;
+			ISageNode min = SageFactory.CreateNode(graph, SageNodeType.FloatMin);
+			ISageNodeLink link = SageFactory.CreateNodeLink(SageNodeLinkType.Base, min.Slots[0].Inputs[0], variableNode.Slots[0].Outputs[0]);
+
+			// The link is made output to input, and carries what its source sends.
+			Assert.Same(variableNode.Slots[0].Outputs[0], link.Source);
+			Assert.Null(SageFactory.CreateNodeLink(SageNodeLinkType.Base, variableNode.Slots[0].Outputs[0], min.Slots[0].Inputs[0]));
+			variableNode.Slots[0].Outputs[0].Value = 0.25f;
+			Assert.Equal(0.25f, min.Slots[0].Outputs[0].Value);
+
+			ISageLibrary copy = SageFactory.CreateLibrary(library.WriteToConfig());
+			Assert.Equal(library.Guid, copy.Guid);
+			Assert.Equal(speed.Guid, copy.FindVariable("default").Guid);
+			ISageGraph copiedGraph = copy.FindBlendGraph(graph.Guid);
+			Assert.Equal(2, copiedGraph.Nodes.Count);
+			Assert.Equal(copiedGraph.Nodes[0].Slots[0].Outputs[0], copiedGraph.Nodes[1].Slots[0].Inputs[0].Links[0].Source);
+
+			Assert.True(SageFactory.RemoveNodeLink(link));
+			Assert.Empty(min.Slots[0].Inputs[0].Links);
+			Assert.True(SageFactory.RemoveGraph(library, graph));
+			Assert.Null(library.FindBlendGraph(graph.Guid));
+			Assert.Equal(new[] { "library", "link", "link", "library" }, events.ToArray());
+
+			Assert.Same(library, SageFactory.RequestLibraryDebugStart(null, library));
+			Assert.False(SageFactory.RequestLibraryDebugStop(null, library));
+			Assert.False(SageFactory.LibraryDebugActive);
+		}
+		finally
+		{
+			SageFactory.OnLibraryAdded -= added;
+			SageFactory.OnNodeLinkAdded -= linked;
+		}
+	}
+
+	[Fact]
+	public void ControllerWithoutLibraryLogsAndFails()
+	{
+		Play("new Soldier", "add Soldier SageController", "frames 1");
+		SageController sage = Find("Soldier").GetComponent<SageController>();
+
+		Assert.False(sage.SetFloat("Speed", 1f));
+		Assert.Equal(0f, sage.GetFloat("Speed"));
+		Assert.Equal(1f, sage.GetGlobalSpeed());
+		Assert.False(sage.StartStateMachine("Main"));
+		Assert.Equal("", sage.GetStateMachineCurrentState("Main"));
+		Assert.False(sage.TransistionToState("Main", "Idle"));
+		Assert.False(sage.SuspendAndPlayAnimation("Idle", 1f, 0f, 0f));
+		Play("send Soldier Trigger StartFire");
+		Assert.Contains("[Sage] Trying to call SetFloat on a Sage Controller with no library!", Output);
+		Assert.Contains("[Sage] Trigger called on a Sage Controller with no library!", Output);
+	}
+}
