@@ -5,6 +5,12 @@ using System.Collections.Generic;
 
 public class InAppPurchasingManager : MonoBehaviour {
 	
+	// Product indexes into m_ProductIDs and m_AndroidProductIDs.
+	public static class ProductType
+	{
+		public const int pack_01 = 1;	// the keyboard pack
+	}
+	
 	public string[] m_ProductIDs;
 	public string[] m_AndroidProductIDs;
 	

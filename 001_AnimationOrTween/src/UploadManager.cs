@@ -475,7 +475,7 @@ public class UploadManager : MonoBehaviour
 		MessageManager.Instance.ShowMessage(MessageManager.Instance.TAKE_PHOTO_MESSAGE);
 		if(SharingUI.Instance != null)
 			SharingUI.Instance.gameObject.SetActive(true);
-		yield return StartCoroutine(FileManager.Instance.Load(filename));
+		yield return StartCoroutine(FileManager.Instance.Load(filename, false));
 
 		Texture2D tex = EtceteraAndroidManager.textureFromFileAtPath(m_screenGrabPath);
 		if( tex == null)

@@ -23,9 +23,14 @@ namespace UnityEngine
 		internal static void Unregister(GameObject go) { s_objects.Remove(go); }
 		internal static List<GameObject> AllObjects() { return new List<GameObject>(s_objects); }
 
-		// Empties the scene, as loading a new one does (the host and tests start afresh).
+		// Unloads the scene, as loading a new one does: its scripts are disabled and destroyed (the
+		// host and tests start afresh).
 		internal static void Reset()
 		{
+			foreach (GameObject go in AllObjects())
+			{
+				if (go.transform.parent == null) go.DestroyNow();
+			}
 			s_objects.Clear();
 			s_coroutines.Clear();
 			s_destroys.Clear();

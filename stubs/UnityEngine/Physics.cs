@@ -85,6 +85,16 @@ namespace UnityEngine
 			m_force += force;
 		}
 
+		// A copy starts at rest: velocity and pending forces are the original's motion, not its
+		// settings, as with the engine's Instantiate.
+		internal override Component CloneComponent()
+		{
+			Rigidbody copy = (Rigidbody)base.CloneComponent();
+			copy.m_velocity = Vector3.zero;
+			copy.m_force = Vector3.zero;
+			return copy;
+		}
+
 		internal void Integrate(float deltaTime)
 		{
 			Vector3 acceleration = m_force / (mass > 0f ? mass : 1f) + Physics.s_gravity;
