@@ -65,6 +65,8 @@ namespace UnityEngine
 	{
 		internal Vector3 m_velocity = Vector3.zero;
 		private Vector3 m_force = Vector3.zero;
+		// The engine's inspector setting, for the host: a body that gravity does not pull.
+		internal bool useGravity = true;
 
 		public Rigidbody()
 		{
@@ -97,7 +99,7 @@ namespace UnityEngine
 
 		internal void Integrate(float deltaTime)
 		{
-			Vector3 acceleration = m_force / (mass > 0f ? mass : 1f) + Physics.s_gravity;
+			Vector3 acceleration = m_force / (mass > 0f ? mass : 1f) + (useGravity ? Physics.s_gravity : Vector3.zero);
 			m_force = Vector3.zero;
 			m_velocity += acceleration * deltaTime;
 			m_velocity *= Math.Max(0f, 1f - drag * deltaTime);
