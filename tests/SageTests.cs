@@ -3,33 +3,14 @@ using SageInternal;
 using UnityEngine;
 using Xunit;
 
-// The Sage animation library, through SageController on the SoldierSL library as the player
-// builds the soldier.
+// The Sage animation library, through the soldier's SageController on the SoldierSL library, as
+// the player builds it.
 public class SageTests : Scene
 {
-	private SageController Soldier()
-	{
-		Play("new Soldier", "add Soldier SageController",
-			"asset SoldierSL SageLibraryAsset \"" + Root + "/001_AnimationOrTween/SoldierSL.json\"",
-			"set Soldier SageController.libraryAsset SoldierSL", "set Soldier SageController.movementTarget Soldier");
-		foreach (string clip in new[] { "Idle", "IdleLook", "RunLeft", "RunForward", "RunRight", "Jump", "Fire", "Reload", "ArmsFire" })
-		{
-			Play("clip Soldier " + clip + " 0.5");
-		}
-		Play("frames 2");
-		return Find("Soldier").GetComponent<SageController>();
-	}
-
-	private float Weight(string clip)
-	{
-		AnimationState state = Find("Soldier").animation[clip];
-		return state.enabled ? state.weight : 0f;
-	}
-
 	[Fact]
 	public void StartActiveMachineDrivesTheAnimation()
 	{
-		SageController sage = Soldier();
+		SageController sage = Soldier(typeof(SoldierSL_GameController));
 		Play("frames 10");
 
 		Assert.True(sage.IsStateMachineActive("Main"));
@@ -41,7 +22,7 @@ public class SageTests : Scene
 	[Fact]
 	public void FloatVariablesChangeAtTheirRateUnlessInstant()
 	{
-		SageController sage = Soldier();
+		SageController sage = Soldier(typeof(SoldierSL_GameController));
 
 		Assert.True(sage.SetFloat("Direction", 90f));
 		Play("frames 1");
@@ -61,7 +42,7 @@ public class SageTests : Scene
 	[Fact]
 	public void StateMachinesStartAndStop()
 	{
-		SageController sage = Soldier();
+		SageController sage = Soldier(typeof(SoldierSL_GameController));
 
 		Assert.True(sage.StartStateMachine("arms", 0.1f, "Fire"));
 		Play("frames 5");
@@ -84,7 +65,7 @@ public class SageTests : Scene
 	[Fact]
 	public void TransitionsFollowTheStatesRules()
 	{
-		SageController sage = Soldier();
+		SageController sage = Soldier(typeof(SoldierSL_GameController));
 
 		// Idle reaches Jump only through a running Move.
 		Assert.False(sage.TransistionToState("Main", "Jump"));
@@ -109,7 +90,7 @@ public class SageTests : Scene
 	[Fact]
 	public void MoveBlendsItsClipsByDirectionAndSpeed()
 	{
-		SageController sage = Soldier();
+		SageController sage = Soldier(typeof(SoldierSL_GameController));
 		sage.SetFloat("Direction", 90f, true);
 		sage.SetFloat("Speed", 1.5f);
 		Play("frames 20");
@@ -123,7 +104,7 @@ public class SageTests : Scene
 	[Fact]
 	public void TriggerMessageMovesActiveGraphs()
 	{
-		SageController sage = Soldier();
+		SageController sage = Soldier(typeof(SoldierSL_GameController));
 		Play("send Soldier Trigger StartFire", "frames 1");
 		Assert.Equal("Fire", sage.GetStateMachineCurrentState("Main"));
 
@@ -134,7 +115,7 @@ public class SageTests : Scene
 	[Fact]
 	public void SuspendPlaysAnAnimationThenResumes()
 	{
-		SageController sage = Soldier();
+		SageController sage = Soldier(typeof(SoldierSL_GameController));
 
 		Assert.True(sage.SetGlobalSpeed(2f));
 		Play("frames 1");
@@ -166,7 +147,7 @@ public class SageTests : Scene
 	[Fact]
 	public void StateDelegatesHearEnterUpdateAndExit()
 	{
-		SageController sage = Soldier();
+		SageController sage = Soldier(typeof(SoldierSL_GameController));
 		List<string> heard = new List<string>();
 		Assert.True(sage.SetStateEnteredDelegate("Main", "Fire", () => heard.Add("entered")));
 		Assert.True(sage.SetStateUpdatedDelegate("Main", "Fire", dt => heard.Add("updated")));

@@ -41,6 +41,28 @@ public abstract class Scene : IDisposable
 		foreach (string line in lines) Player.Execute(line);
 	}
 
+	// The soldier of the README: its controller and scripts, the SoldierSL library and the clips,
+	// two frames in.
+	protected SageController Soldier(params Type[] scripts)
+	{
+		Play("new Soldier", "asset SoldierSL SageLibraryAsset \"" + Root + "/001_AnimationOrTween/SoldierSL.json\"");
+		foreach (Type script in scripts) Find("Soldier").AddComponent(script);
+		Play("send Soldier Reset", "set Soldier SageController.movementTarget Soldier");
+		foreach (string clip in new[] { "Idle", "IdleLook", "RunLeft", "RunForward", "RunRight", "Jump", "Fire", "Reload", "ArmsFire" })
+		{
+			Play("clip Soldier " + clip + " 0.5");
+		}
+		Play("frames 2");
+		return Find("Soldier").GetComponent<SageController>();
+	}
+
+	// The clip's weight, 0 while it does not play.
+	protected float Weight(string clip)
+	{
+		AnimationState state = Find("Soldier").animation[clip];
+		return state.enabled ? state.weight : 0f;
+	}
+
 	protected GameObject Find(string name)
 	{
 		foreach (GameObject go in Engine.AllObjects())

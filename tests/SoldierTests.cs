@@ -16,29 +16,10 @@ public class SoldierTests : Scene
 		protected override void On_ArmsSM_FireState_Entered() { Heard.Add("Arms Fire entered"); }
 	}
 
-	private SoldierSL_GameController Soldier(System.Type controller)
-	{
-		Play("new Soldier", "asset SoldierSL SageLibraryAsset \"" + Root + "/001_AnimationOrTween/SoldierSL.json\"");
-		Find("Soldier").AddComponent(controller);
-		Play("add Soldier SoldierInputHandlerCSharp", "send Soldier Reset", "set Soldier SageController.movementTarget Soldier");
-		foreach (string clip in new[] { "Idle", "IdleLook", "RunLeft", "RunForward", "RunRight", "Jump", "Fire", "Reload", "ArmsFire" })
-		{
-			Play("clip Soldier " + clip + " 0.5");
-		}
-		Play("frames 2");
-		return Find("Soldier").GetComponent<SoldierSL_GameController>();
-	}
-
-	private float Weight(string clip)
-	{
-		AnimationState state = Find("Soldier").animation[clip];
-		return state.enabled ? state.weight : 0f;
-	}
-
 	[Fact]
 	public void StickMovesTheSoldierFromIdleToMoveAndBack()
 	{
-		SoldierSL_GameController soldier = Soldier(typeof(SoldierSL_GameController));
+		SoldierSL_GameController soldier = (SoldierSL_GameController)Soldier(typeof(SoldierSL_GameController), typeof(SoldierInputHandlerCSharp));
 		Play("axis Horizontal 1", "frames 15");
 
 		Assert.Equal(90f, soldier.Direction, 1);
@@ -56,7 +37,7 @@ public class SoldierTests : Scene
 	[Fact]
 	public void Fire1JumpsOnlyWhileRunning()
 	{
-		SoldierSL_GameController soldier = Soldier(typeof(SoldierSL_GameController));
+		SoldierSL_GameController soldier = (SoldierSL_GameController)Soldier(typeof(SoldierSL_GameController), typeof(SoldierInputHandlerCSharp));
 		Play("button Fire1", "frames 2");
 		Assert.Equal("Idle", soldier.Get_MainSM_CurrentState());
 
@@ -68,7 +49,7 @@ public class SoldierTests : Scene
 	[Fact]
 	public void Fire2FiresAndFire3HoldsTheArmsMachine()
 	{
-		SoldierSL_GameController soldier = Soldier(typeof(SoldierSL_GameController));
+		SoldierSL_GameController soldier = (SoldierSL_GameController)Soldier(typeof(SoldierSL_GameController), typeof(SoldierInputHandlerCSharp));
 		Play("button Fire2", "frames 2");
 		Assert.Equal("Fire", soldier.Get_MainSM_CurrentState());
 
@@ -84,7 +65,7 @@ public class SoldierTests : Scene
 	[Fact]
 	public void StateHooksReachTheSubclass()
 	{
-		HookedSoldier soldier = (HookedSoldier)Soldier(typeof(HookedSoldier));
+		HookedSoldier soldier = (HookedSoldier)Soldier(typeof(HookedSoldier), typeof(SoldierInputHandlerCSharp));
 		Play("axis Vertical 1", "frames 4", "axis Vertical 0", "frames 4");
 		soldier.Start_ArmsSM(0f);
 
@@ -97,7 +78,7 @@ public class SoldierTests : Scene
 	[Fact]
 	public void ControllerCallsFromThePlayer()
 	{
-		Soldier(typeof(SoldierSL_GameController));
+		Soldier(typeof(SoldierSL_GameController), typeof(SoldierInputHandlerCSharp));
 		Play("get Soldier SoldierSL_GameController.Force_MainSM_ReloadState 0",
 			"get Soldier SoldierSL_GameController.Get_MainSM_CurrentState",
 			"get Soldier SoldierSL_GameController.Transition_MainSM_IdleState",
@@ -111,7 +92,7 @@ public class SoldierTests : Scene
 	[Fact]
 	public void GuiShowsTheInput()
 	{
-		Soldier(typeof(SoldierSL_GameController));
+		Soldier(typeof(SoldierSL_GameController), typeof(SoldierInputHandlerCSharp));
 		Play("axis Vertical -1", "button Fire2 2", "frames 1", "gui");
 
 		Assert.Contains("\tAxis (Xbox Left Stick) = (0.0, -1.0)", Output);
