@@ -188,7 +188,8 @@ public sealed partial class Player
 				break;
 			case "prompt":
 				Need(w, 2, "prompt TEXT");
-				Raise("EtceteraAndroidManager", "promptFinishedWithTextEvent", new List<string> { string.Join(" ", w.GetRange(1, w.Count - 1)) });
+				// Only an open text prompt takes an answer (a plain alert has no text field).
+				EtceteraAndroidManager.Raise("promptFinishedWithTextEvent", string.Join(" ", w.GetRange(1, w.Count - 1)));
 				break;
 			case "active":
 				Need(w, 3, "active NAME true/false");
@@ -469,10 +470,29 @@ public sealed partial class Player
 		Engine.OnInstantiated(go);
 	}
 
+	// What grants a purchase is the billing's and the game's own business: the player neither sets
+	// nor calls it, so no command passes a purchase check.
+	private static readonly string[] PurchaseGrants =
+	{
+		"InAppPurchasingManager.m_PurchaseRequired", "InAppPurchasingManager.m_dictPurchases",
+		"InAppPurchasingManager.VerifyPurchase", "InAppPurchasingManager.ReceiptValidationSucceeded",
+		"InAppPurchasingManager.TestPurchaseWait", "IABTordarelAndroidEventListener.purchaseSucceededEvent",
+		"PlayerPrefs.SetInt", "PlayerPrefs.SetString",
+	};
+
+	private static void RefusePurchaseGrant(Type type, string memberName)
+	{
+		for (Type t = type; t != null; t = t.BaseType)
+		{
+			if (Array.IndexOf(PurchaseGrants, t.Name + "." + memberName) >= 0) throw new PlayerError(t.Name + "." + memberName + " grants purchases; the player leaves it to billing");
+		}
+	}
+
 	private void Set(string name, string memberText, string text)
 	{
 		string memberName;
 		Type type = SplitMember(memberText, out memberName);
+		RefusePurchaseGrant(type, memberName);
 		MemberInfo member = FindMember(type, memberName);
 		if (member == null) throw new PlayerError("no field or property " + memberText);
 		object target = IsStatic(member) ? null : Target(name, type);
@@ -604,6 +624,7 @@ public sealed partial class Player
 	private void Send(GameObject go, string method, string arg)
 	{
 		object value = arg;
+		foreach (Component c in go.m_components) RefusePurchaseGrant(c.GetType(), method);
 		if (arg != null)
 		{
 			foreach (Component c in go.m_components)
@@ -688,7 +709,8 @@ public sealed partial class Player
 			if (renderer != null)
 			{
 				Material material = renderer.sharedMaterial;
-				line.Append(" material=" + Format(material) + " texture=" + (material == null ? "null" : Format(material.mainTexture)));
+				Texture texture = material == null ? null : material.mainTexture;
+				line.Append(" material=" + Format(material) + " texture=" + Format(texture) + (texture == null ? "" : " " + texture.width + "x" + texture.height));
 			}
 			MemberInfo text = FindMember(c.GetType(), "text");
 			if (text is PropertyInfo && ((PropertyInfo)text).PropertyType == typeof(string) && ((PropertyInfo)text).GetGetMethod(true) != null)
@@ -712,11 +734,12 @@ public sealed partial class Player
 	}
 
 	// Prints a field or property, or calls a method (the overload taking that many arguments that
-	// they convert to) and prints what it returns.
+	// they convert to, optional ones left out taking their defaults) and prints what it returns.
 	private void Get(string name, string memberText, List<string> args)
 	{
 		string memberName;
 		Type type = SplitMember(memberText, out memberName);
+		RefusePurchaseGrant(type, memberName);
 		MemberInfo member = args.Count == 0 ? FindMember(type, memberName) : null;
 		if (member != null)
 		{
@@ -732,24 +755,31 @@ public sealed partial class Player
 			m_output.WriteLine(Format(getter.Invoke(target, null)));
 			return;
 		}
-		for (Type t = type; t != null; t = t.BaseType)
+		// An overload taking exactly that many arguments first, else one whose further
+		// parameters are optional (they take their defaults, as the caller's compiler fills them).
+		for (int pass = 0; pass < 2; pass++)
 		{
-			foreach (MethodInfo method in t.GetMethods(Declared))
+			for (Type t = type; t != null; t = t.BaseType)
 			{
-				ParameterInfo[] parameters = method.GetParameters();
-				if (method.Name != memberName || parameters.Length != args.Count || method.ContainsGenericParameters) continue;
-				object[] values = new object[args.Count];
-				try
+				foreach (MethodInfo method in t.GetMethods(Declared))
 				{
-					for (int i = 0; i < args.Count; i++) values[i] = ToValue(args[i], parameters[i].ParameterType);
+					ParameterInfo[] parameters = method.GetParameters();
+					if (method.Name != memberName || parameters.Length < args.Count || method.ContainsGenericParameters) continue;
+					if (parameters.Length > args.Count && (pass == 0 || !parameters[args.Count].IsOptional)) continue;
+					object[] values = new object[parameters.Length];
+					try
+					{
+						for (int i = 0; i < args.Count; i++) values[i] = ToValue(args[i], parameters[i].ParameterType);
+					}
+					catch (Exception)
+					{
+						continue;
+					}
+					for (int i = args.Count; i < parameters.Length; i++) values[i] = parameters[i].DefaultValue;
+					object result = method.Invoke(method.IsStatic ? null : Target(name, type), values);
+					m_output.WriteLine(method.ReturnType == typeof(void) ? "ok" : Format(result));
+					return;
 				}
-				catch (Exception)
-				{
-					continue;
-				}
-				object result = method.Invoke(method.IsStatic ? null : Target(name, type), values);
-				m_output.WriteLine(method.ReturnType == typeof(void) ? "ok" : Format(result));
-				return;
 			}
 		}
 		throw new PlayerError("no " + memberText + " taking " + args.Count + " arguments");

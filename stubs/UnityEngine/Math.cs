@@ -179,6 +179,13 @@ namespace UnityEngine
 			{
 				Vector3 f = this * Vector3.forward;
 				Vector3 u = this * Vector3.up;
+				// Looking straight down or up, heading and roll turn about the same axis: the
+				// engine gives it all as heading (from where the up vector points) and no roll.
+				if (Math.Abs(f.y) > 0.999999f)
+				{
+					float sign = f.y < 0f ? 1f : -1f;
+					return new Vector3(Repeat360(90f * sign), Repeat360((float)Math.Atan2(sign * u.x, sign * u.z) * Mathf.Rad2Deg), 0f);
+				}
 				float ex = (float)Math.Asin(Mathf.Clamp(-f.y, -1f, 1f)) * Mathf.Rad2Deg;
 				float ey = (float)Math.Atan2(f.x, f.z) * Mathf.Rad2Deg;
 				Quaternion noRoll = Euler(new Vector3(ex, ey, 0f));
