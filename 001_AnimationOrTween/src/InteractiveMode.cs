@@ -175,7 +175,7 @@ public class InteractiveMode : MonoBehaviour {
 		if(sleepTimer > sleepingTime && State != E_STATE.SLEEPING)
 		{
 			audioToPlay = Random.Range(0,m_audioSleepingClips.Length);
-			audio.clip = m_audioSleepingClips[0];
+			audio.clip = m_audioSleepingClips[audioToPlay];
 			audio.pitch = 1;
 			audio.loop = true;
 			audio.Play();
@@ -416,9 +416,8 @@ public class InteractiveMode : MonoBehaviour {
 
 		if(anims.Length > 0)
 		{
-			// The int overload of Random.Range excludes the upper bound, so with this bound the
-			// last clip in the array is never picked, and a one-clip array always gives 0.
-			int iRandom = Random.Range(0,anims.Length-1);
+			// The int overload of Random.Range excludes the upper bound, so any clip may be picked.
+			int iRandom = Random.Range(0,anims.Length);
 		    if( anims[iRandom] != null )
 			{
 				

@@ -192,10 +192,9 @@ public class PhotoUI : MonoBehaviour {
 	private System.Collections.IEnumerator ShowImage(string filePath) {
 		using (WWW www = new WWW(filePath)) {
 			yield return www;
-			// On an error this falls back to the camera, yet the texture is still checked
-			// afterwards.
 			if (www.error != null) {
 				ShowScreenGrabFailed(www.error);
+				yield break;
 			}
 
 			Texture2D tex = www.texture;

@@ -105,14 +105,12 @@ public class SoundsPack01 : MonoBehaviour
 		// plain idle branch runs.
 		playRandomIdle();
 		activeSound = 0;
-		// This runs before keyboardAudioToPlay is assigned below, so it uses the field's default
-		// of 0 and activeClip is audioSounds01Clips[0], not the randomly chosen clip shown in the
-		// text display. Keys play activeClip until a set method is called.
-		activeClip = audioSounds01Clips[keyboardAudioToPlay];
 		// Random.Range with int arguments excludes the upper bound, so with 4 clips the index is 0
 		// to 3. An empty array gives 0 and the indexing below throws.
 		keyboardAnimToPlay = Random.Range(0, animSounds01Clips.Length);
 		keyboardAudioToPlay = Random.Range(0, audioSounds01Clips.Length);
+		// Keys play activeClip, the clip shown in the text display, until a set method is called.
+		activeClip = audioSounds01Clips[keyboardAudioToPlay];
 		audio.clip = audioSounds01Clips[keyboardAudioToPlay];
 		keyboardCLIPAnimToPlay = animSounds01Clips[keyboardAnimToPlay].name;
 		// Set 0 is the startup selection, so its UI marker is lit to match activeSound = 0.

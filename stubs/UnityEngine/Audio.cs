@@ -39,7 +39,18 @@ namespace UnityEngine
 			volume = 1f;
 		}
 
-		public AudioClip clip { get; set; }
+		private AudioClip m_clip;
+
+		// A new clip stops what was playing, as the engine's source does.
+		public AudioClip clip
+		{
+			get { return m_clip; }
+			set
+			{
+				if (value != m_clip) Stop();
+				m_clip = value;
+			}
+		}
 		public bool loop { get; set; }
 		public float pitch { get; set; }
 		public float time { get; set; }
@@ -48,8 +59,9 @@ namespace UnityEngine
 		public void Play()
 		{
 			if (clip == null) return;
+			// From the position set (a playing source restarts from the start).
+			if (m_playing) time = 0f;
 			m_playing = true;
-			time = 0f;
 		}
 
 		public void PlayOneShot(AudioClip clip)
