@@ -26,16 +26,12 @@ internal enum AdMobBannerState
 public class AdMobAndroid
 {
 	internal static AdMobBannerState banner { get; private set; }
-	internal static AdMobAndroidAd bannerType { get; private set; }
-	internal static AdMobAdPlacement bannerPlacement { get; private set; }
 
 	// A new banner replaces the one there is, as there is room for one.
 	public static void createBanner(AdMobAndroidAd type, AdMobAdPlacement placement)
 	{
 		Debug.Log("[AdMob] " + (banner == AdMobBannerState.None ? "" : "replacing the banner with ") + type + " banner at " + placement + ", shown");
 		banner = AdMobBannerState.Shown;
-		bannerType = type;
-		bannerPlacement = placement;
 	}
 
 	public static void hideBanner(bool shouldHide)

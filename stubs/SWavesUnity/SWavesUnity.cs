@@ -1,5 +1,5 @@
 // Stand-in for the SWavesUnity analytics and cross-sell plug-in: events are logged with their
-// properties (and kept in Recorded), and the cross-sell view or overlay is "shown" and "closed"
+// properties, and the cross-sell view or overlay is "shown" and "closed"
 // by the user at once: the presented callback comes on the next frame, the dismissed one on the
 // frame after.
 using System;
@@ -9,9 +9,6 @@ using UnityEngine;
 
 public class SWavesUnity : MonoBehaviour
 {
-	// Every event recorded so far, as logged, for the host and tests to read.
-	internal static readonly List<string> Recorded = new List<string>();
-
 	private Action m_presented;
 	private Action m_dismissed;
 	private bool m_showing;
@@ -61,7 +58,6 @@ public class SWavesUnity : MonoBehaviour
 			}
 			line.Append(" }");
 		}
-		Recorded.Add(line.ToString());
 		Debug.Log("[SWavesUnity] event" + (m_appKey == null ? " (not initialized)" : "") + ": " + line);
 	}
 
