@@ -30,6 +30,18 @@ public class AppTests : Scene
 	private int Count(string text) { return Output.Split(text).Length - 1; }
 
 	[Fact]
+	public void NoPlayerCommandGrantsAPurchase()
+	{
+		InAppPurchasingManager store = Store("set App InAppPurchasingManager.m_PurchaseRequired false");
+		Play("get App InAppPurchasingManager.VerifyPurchase keyboard", "send App purchaseSucceededEvent keyboard",
+			"get App IABTordarelAndroidEventListener.purchaseSucceededEvent keyboard token", "get - PlayerPrefs.SetInt keyboard 1", "frames 1");
+
+		Assert.Equal(5, Count("grants purchases; the player leaves it to billing"));
+		Assert.False(store.AnyProductPurchased());
+		Assert.Empty(PlayerPrefs.All);
+	}
+
+	[Fact]
 	public void PackPromptsAskBillingWhichAnswersUnpaidAndRestoresNothing()
 	{
 		InAppPurchasingManager store = Store();
