@@ -7,6 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq.Expressions;
 using System.Reflection;
 using System.Text;
 using System.Text.Json;
@@ -395,6 +396,13 @@ public sealed partial class Player
 			return component;
 		}
 		if (typeof(Object).IsAssignableFrom(type)) return FindAsset(text, type);
+		if (typeof(Delegate).IsAssignableFrom(type)) return Handler(text, type);
+		if (type == typeof(Hashtable))
+		{
+			Hashtable table = MiniJSON.JsonDecode(text) as Hashtable;
+			if (table == null) throw new PlayerError("not a JSON object: " + text);
+			return table;
+		}
 		if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Vector4) || type == typeof(Color) || type == typeof(Quaternion))
 		{
 			string[] parts = text.Split(',');
@@ -409,7 +417,34 @@ public sealed partial class Player
 		throw new PlayerError("cannot make a " + type.Name + " of " + text);
 	}
 
-	// A value as printed: numbers to 4 places, engine objects by name, lists in brackets.
+	// A handler for a delegate argument (a caller's callback): it prints its NAME and the arguments
+	// it is called with, as "NAME(a, b)".
+	private Delegate Handler(string name, Type type)
+	{
+		MethodInfo invoke = type.GetMethod("Invoke");
+		List<ParameterExpression> parameters = new List<ParameterExpression>();
+		List<Expression> boxed = new List<Expression>();
+		foreach (ParameterInfo parameter in invoke.GetParameters())
+		{
+			ParameterExpression p = Expression.Parameter(parameter.ParameterType, parameter.Name);
+			parameters.Add(p);
+			boxed.Add(Expression.Convert(p, typeof(object)));
+		}
+		MethodInfo print = typeof(Player).GetMethod("Handled", BindingFlags.Instance | BindingFlags.NonPublic);
+		Expression body = Expression.Call(Expression.Constant(this), print, Expression.Constant(name), Expression.NewArrayInit(typeof(object), boxed));
+		if (invoke.ReturnType != typeof(void)) body = Expression.Block(body, Expression.Default(invoke.ReturnType));
+		return Expression.Lambda(type, body, parameters).Compile();
+	}
+
+	private void Handled(string name, object[] args)
+	{
+		List<string> parts = new List<string>();
+		foreach (object arg in args) parts.Add(Format(arg));
+		m_output.WriteLine(name + "(" + string.Join(", ", parts) + ")");
+	}
+
+	// A value as printed: numbers to 4 places, engine objects by name, lists in brackets, tables
+	// in braces by key.
 	internal static string Format(object value)
 	{
 		Object obj = value as Object;
@@ -430,6 +465,14 @@ public sealed partial class Player
 			List<string> fields = new List<string>();
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public)) fields.Add(Format(field.GetValue(value)));
 			return "(" + string.Join(", ", fields) + ")";
+		}
+		IDictionary table = value as IDictionary;
+		if (table != null)
+		{
+			List<string> pairs = new List<string>();
+			foreach (DictionaryEntry entry in table) pairs.Add(Format(entry.Key) + ": " + Format(entry.Value));
+			pairs.Sort(StringComparer.Ordinal);
+			return "{" + string.Join(", ", pairs) + "}";
 		}
 		IEnumerable items = value as IEnumerable;
 		if (items != null)
@@ -477,7 +520,7 @@ public sealed partial class Player
 		"InAppPurchasingManager.m_PurchaseRequired", "InAppPurchasingManager.m_dictPurchases",
 		"InAppPurchasingManager.VerifyPurchase", "InAppPurchasingManager.ReceiptValidationSucceeded",
 		"InAppPurchasingManager.TestPurchaseWait", "IABTordarelAndroidEventListener.purchaseSucceededEvent",
-		"PlayerPrefs.SetInt", "PlayerPrefs.SetString",
+		"PlayerPrefs.SetInt", "PlayerPrefs.SetString", "LoginManager.UUIDResponseHandler",
 	};
 
 	private static void RefusePurchaseGrant(Type type, string memberName)
@@ -777,7 +820,13 @@ public sealed partial class Player
 					}
 					for (int i = args.Count; i < parameters.Length; i++) values[i] = parameters[i].DefaultValue;
 					object result = method.Invoke(method.IsStatic ? null : Target(name, type), values);
-					m_output.WriteLine(method.ReturnType == typeof(void) ? "ok" : Format(result));
+					// A call returning nothing prints "ok" and the tables it was handed, as it left them.
+					string shown = method.ReturnType == typeof(void) ? "ok" : Format(result);
+					foreach (object value in values)
+					{
+						if (method.ReturnType == typeof(void) && value is Hashtable) shown += " " + Format(value);
+					}
+					m_output.WriteLine(shown);
 					return;
 				}
 			}

@@ -203,6 +203,7 @@ public class AppManager : MonoBehaviour
 	// Set non-static version
 	public void SetPageURL(object obj)
 	{
+		SetPageURL(obj.ToString());
 	}
 
 	public static void SetPageURL(string strURL)

@@ -127,6 +127,7 @@ namespace UnityEngine
 		public static void Step(float deltaTime)
 		{
 			Load();
+			WWW.AwaitRequests(deltaTime);
 			FrameCount++;
 			Time.s_deltaTime = deltaTime;
 			Time.s_time += deltaTime;

@@ -1,8 +1,10 @@
-// Stand-in for the engine's WWW: a GET or POST over HTTP in the background, or a read of a
-// file:// address, with bytes, text, error and a texture of the image's size; plus the scene load
-// and the screenshot, which writes a blank PNG of the screen's size.
+// Stand-in for the engine's WWW: a GET or POST over HTTP in the background (a frame lasts its
+// deltaTime while one is in flight), or a read of a file:// address, with bytes, text, error and a
+// texture of the image's size; plus the scene load and the screenshot, which writes a blank PNG of
+// the screen's size.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Net.Http;
@@ -14,6 +16,7 @@ namespace UnityEngine
 	public sealed class WWW : IDisposable
 	{
 		private static readonly HttpClient s_client = new HttpClient();
+		private static readonly List<Task> s_inFlight = new List<Task>();
 		private byte[] m_bytes;
 		private string m_error;
 		private volatile bool m_done;
@@ -44,7 +47,7 @@ namespace UnityEngine
 					}
 				}
 			}
-			Task.Run(async () =>
+			Task sending = Task.Run(async () =>
 			{
 				try
 				{
@@ -58,6 +61,20 @@ namespace UnityEngine
 				}
 				m_done = true;
 			});
+			lock (s_inFlight) s_inFlight.Add(sending);
+		}
+
+		// A frame lasts its deltaTime while requests are in flight: the engine waits up to that long
+		// for them to finish (the frames run no faster than the network answers).
+		internal static void AwaitRequests(float seconds)
+		{
+			Task[] requests;
+			lock (s_inFlight)
+			{
+				s_inFlight.RemoveAll(t => t.IsCompleted);
+				requests = s_inFlight.ToArray();
+			}
+			if (requests.Length > 0) Task.WaitAll(requests, TimeSpan.FromSeconds(seconds));
 		}
 
 		public bool isDone { get { return m_done; } }
