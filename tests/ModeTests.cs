@@ -354,7 +354,7 @@ public class ModeTests : Scene
 			"set App ModeManager.tossModeTarget HitBox", "new Time", "add Time UILabel", "new Score", "add Score UILabel", "new Final",
 			"add Final UILabel", "new High", "add High UILabel", "new BallPrefab", "set BallPrefab Transform.position 100,100,100",
 			"add BallPrefab Rigidbody", "add BallPrefab Collider", "add BallPrefab objectTidy", "set BallPrefab objectTidy.tidyName ball",
-			"new Thrower", "set Thrower Transform.position 0,1,6", "add Thrower objectThrow");
+			"new Thrower HitBox", "set Thrower Transform.position 0,1,6", "add Thrower objectThrow");
 		Play(Set("HitBox TossHitCSharp", "characterTarget Char", "characterPropTarget Char", "characterPropTossTarget Char", "hittingObjectName ball",
 			"idleAnims tIdle0", "tauntAudio taunt", "charHitAnims hit0", "hitSound ouch", "charPositions 3,0,-8", "explodedObjectRename boom",
 			"gameTime 5", "gameTimeLabel Time", "gameScoreLabel Score", "GameOverFinalScore Final", "GameOverHighScore High"));
@@ -365,7 +365,8 @@ public class ModeTests : Scene
 		Assert.True(Active("gameTimeObject") && Active("gameScoreObject") && !Active("retryScreenObject"));
 		Assert.Equal("4", Find("Time").GetComponent<UILabel>().text);
 
-		Play("send Thrower EmitInDirection 0,1,30", "frames 30");
+		Play("gesture OnFingerSwipe 0 0,0 Up 30 0,0", "frames 1", "gesture OnFingerSwipe 0 0,0 Left 30 0,0", "frames 29");
+		Assert.Equal(1, CountObjects("ball")); // the second swipe came while the first ball respawned
 		TossHitCSharp game = Find("HitBox").GetComponent<TossHitCSharp>();
 		Assert.Equal(10, game.playerScore);
 		Assert.Equal("Score: 10", Find("Score").GetComponent<UILabel>().text);
@@ -375,6 +376,8 @@ public class ModeTests : Scene
 		Play("frames 62");
 		Assert.Null(Find("ball"));
 		Assert.Equal(-8f, Find("Char").transform.position.z);
+		Play("gesture OnFingerSwipe 0 0,0 Left 30 0,0", "frames 1");
+		Assert.True(Find("ball").rigidbody.m_velocity.x > 0f); // thrown, mirrored, and missing
 
 		Play("frames 70");
 		Assert.True(game.gameOver && Active("retryScreenObject") && !Active("gameTimeObject"));
@@ -382,7 +385,8 @@ public class ModeTests : Scene
 		Assert.Equal("High Score: 10", Find("High").GetComponent<UILabel>().text);
 		Assert.Equal(10, PlayerPrefs.GetInt("High Score"));
 
-		Play("send App tossModeOff");
+		Play("send App tossModeOff", "gesture OnFingerSwipe 0 0,0 Up 30 0,0");
+		Assert.Equal(1, CountObjects("ball"));
 		Assert.False(Active("HitBox") || Active("retryScreenObject"));
 		Assert.Equal(Vector3.zero, Find("Char").transform.position);
 		Assert.True(Active("interactiveModeTarget"));

@@ -7,13 +7,6 @@ using Xunit;
 // booth's data, the swipe adapter), each set up and run through the player as a user would.
 public class PartTests : Scene
 {
-	public PartTests()
-	{
-		// The thrower's respawn cycle is static, so it would carry over from another test.
-		objectThrow.throwBoolean = false;
-		objectThrow.throwTimer = 0f;
-	}
-
 	public override void Dispose()
 	{
 		Environment.SetEnvironmentVariable("MICROPHONE_WAV", null);
@@ -180,10 +173,10 @@ public class PartTests : Scene
 	}
 
 	[Fact]
-	public void EmitInDirectionThrowsTheBodyFromTheOffsetAndHidesTheButtonUntilRespawn()
+	public void SwipeThrowsTheBodyFromTheOffsetAndNoMoreUntilTheButtonRespawns()
 	{
 		Thrower();
-		Play("play", "send thrower EmitInDirection 1,1,9");
+		Play("play", "gesture OnFingerSwipe 0 0,0 Right 9 0,0");
 		Assert.Equal(new Vector3(0, 0, -1), Find("thrown").transform.position);
 		Play("frames 1");
 
@@ -193,22 +186,26 @@ public class PartTests : Scene
 		Rigidbody thrown = Find("thrown").rigidbody;
 		Assert.Equal(0.1f, thrown.mass);
 		Vector3 v = thrown.m_velocity;
-		Assert.True(v.x < -5f && v.y > 5f && v.z < -5f); // x mirrored, tilted toward -z
+		Assert.True(v.x < -5f && Math.Abs(v.y) < 1f && v.z < -5f); // x mirrored, tilted toward -z
 		Assert.False(Find("throwUItarget").renderer.enabled);
 		Assert.False(Find("throwUItarget").collider.enabled);
+		Play("gesture OnFingerSwipe 0 0,0 Up 9 0,0", "frames 1");
+		Assert.Equal(1, CountObjects("thrown"));
 
-		Play("frames 31");
+		Play("frames 30");
 		Assert.True(Find("throwUItarget").renderer.enabled);
 		Assert.True(Find("throwUItarget").collider.enabled);
+		Play("gesture OnFingerSwipe 0 0,0 Up 9 0,0");
+		Assert.Equal(2, CountObjects("thrown"));
 	}
 
 	[Fact]
 	public void ThrowSpeedIsCappedAtVelMax()
 	{
 		Thrower();
-		Play("play", "send thrower EmitInDirection 0,1,5", "frames 1");
+		Play("play", "gesture OnFingerSwipe 0 0,0 Up 5 0,0", "frames 1");
 		float atMax = Find("thrown").rigidbody.m_velocity.magnitude;
-		Play("set thrown Transform.name first", "send thrower EmitInDirection 0,1,50", "frames 1");
+		Play("set thrown Transform.name first", "frames 31", "gesture OnFingerSwipe 0 0,0 Up 50 0,0", "frames 1");
 		Assert.Equal(atMax, Find("thrown").rigidbody.m_velocity.magnitude, 3);
 	}
 
@@ -233,7 +230,7 @@ public class PartTests : Scene
 			"set target tossHit.explodedObjectRename boom", "set target tossHit.charPositions 2,0,5;3,0,8",
 			"set target tossHit.idleAnims idleA;idleB", "set target tossHit.charHitAnims hit",
 			"set target tossHit.tauntAudio tauntA;tauntB", "set target tossHit.transformOffset 0,1,0", "play",
-			"send thrower EmitInDirection 0,1,9", "frames 15");
+			"gesture OnFingerSwipe 0 0,0 Up 9 0,0", "frames 15");
 	}
 
 	[Fact]

@@ -22,6 +22,9 @@ public abstract class Scene : IDisposable
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Folder);
 		Engine.Reset();
 		UnityEngine.Random.s_random = new System.Random(1);
+		// The thrower's respawn cycle is static, so it would carry over from another test.
+		objectThrow.throwBoolean = false;
+		objectThrow.throwTimer = 0f;
 		Console.SetOut(m_output);
 		Player = new Player(m_output);
 	}
@@ -70,6 +73,13 @@ public abstract class Scene : IDisposable
 			if (go.name == name) return go;
 		}
 		return null;
+	}
+
+	protected int CountObjects(string name)
+	{
+		int n = 0;
+		foreach (GameObject go in Engine.AllObjects()) if (go.name == name) n++;
+		return n;
 	}
 
 	public virtual void Dispose()

@@ -24,6 +24,35 @@ public class objectThrow : MonoBehaviour
     public float velMax;
     [NonSerialized]
     public static float fireVel=.1f;
+    // Adapt makes a new delegate on each call, so the one subscribed is kept to unsubscribe it.
+    FingerGestures.FingerSwipeEventHandler swipeHandler;
+
+	public void OnEnable()
+	{
+		swipeHandler = SwipeEventAdapter.Adapt(OnSwipe);
+		FingerGestures.OnFingerSwipe += swipeHandler;
+	}
+
+	public void OnDisable()
+	{
+		FingerGestures.OnFingerSwipe -= swipeHandler;
+	}
+
+	// A swipe throws unless throwing is off or the last throw's object is still respawning.
+	void OnSwipe(int fingerIndex, Vector2 startPos, FingerGestures.SwipeDirection direction, float velocity)
+	{
+		if(!canThrow || throwBoolean)
+			return;
+		Vector2 vDir = Vector2.zero;
+		switch(direction)
+		{
+			case FingerGestures.SwipeDirection.Right: vDir = new Vector2(1, 0); break;
+			case FingerGestures.SwipeDirection.Left: vDir = new Vector2(-1, 0); break;
+			case FingerGestures.SwipeDirection.Up: vDir = new Vector2(0, 1); break;
+			case FingerGestures.SwipeDirection.Down: vDir = new Vector2(0, -1); break;
+		}
+		EmitInDirection(new Vector3(vDir.x, vDir.y, velocity));
+	}
 
     /// <summary>
     /// throwBoolean and throwTimer are static, so every instance shares one respawn cycle. The
