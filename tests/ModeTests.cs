@@ -334,6 +334,11 @@ public class ModeTests : Scene
 		Assert.Equal(11, PlayerPrefs.GetInt("Skeleton JAW"));
 		Assert.Equal(3, PlayerPrefs.GetInt("Skeleton LT_FOOT"));
 		Assert.Equal("Bones", Find("skeletonNameLabel").GetComponent<UILabel>().text);
+		Play("send Skel setActiveAll", "send Skel setMat5", "send Skel setActiveAll", "send Skel setMat7"); // all on, then all off
+		Assert.Equal("skeletonMaterials_5", Find("SKULL").renderer.sharedMaterial.name);
+		Assert.Equal("skeletonMaterials_5", Find("TORSO").renderer.sharedMaterial.name);
+		Assert.Equal("skeletonMaterials_5", Find("LT_FOREARM").renderer.sharedMaterial.name);
+		Assert.Equal("skeletonMaterials_5", Find("RT_SHIN").renderer.sharedMaterial.name);
 		Play("send Skel setRandomMatAll");
 		int torso = PlayerPrefs.GetInt("Skeleton TORSO");
 		Assert.InRange(torso, 1, 19);

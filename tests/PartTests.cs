@@ -142,6 +142,9 @@ public class PartTests : Scene
 		Play("send bear talkRecord", "frames 1 0.25");
 		Assert.True(Find("audioSourceTarget").audio.m_playing);
 		Assert.True(Playing("talk"));
+		Play("send bear talkPlayback"); // the stop press
+		Assert.False(Find("audioSourceTarget").audio.m_playing);
+		Assert.False(Find("playbackActiveTarget").activeSelf);
 	}
 
 	[Fact]

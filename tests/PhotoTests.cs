@@ -327,7 +327,7 @@ set YtPost UploadButton.inputField2 YtTitle
 
 		Play("gesture OnPinchBegin 300,500 400,500", "gesture OnPinchMove 250,500 450,500 1", "gesture OnRotationMove 0,0 1,1 10", "send Cap1 CycleColor");
 		Assert.Equal(new Vector3(2, 2, 2), one.transform.localScale);
-		Assert.NotEqual(0f, one.transform.localEulerAngles.z);
+		Assert.Equal(10f, one.transform.localEulerAngles.z, 3); // once, however often it was selected
 		Assert.True(two.transform.localScale == Vector3.one && two.transform.localEulerAngles.z == 0f);
 		Assert.Equal(new Color(1, 0, 0, 1), one.transform.Find("CaptionLabel").GetComponent<UILabel>().color);
 		Assert.Equal(new Color(1, 0, 0, 1), one.transform.Find("CaptionIcons/CaptionInput").GetComponent<UIInput>().activeColor);
@@ -460,11 +460,14 @@ set YtPost UploadButton.inputField2 YtTitle
 		Assert.True(On("ShareLinkUI"));
 		Play("send Managers EmailLink");
 		Assert.False(On("ShareLinkUI"));
-		Assert.Matches("<a href=\"https://www.facebook.com/[0-9a-f]{16}\">", Output);
+		Assert.Matches("e-mail composer to \"\", subject \"Talking Skeleton\", HTML \"Check it out! <a href=\"https://www.facebook.com/[0-9a-f]{16}\">", Output);
 		Play("send Managers OpenLink");
 		Assert.Matches("web view of \"https://www.facebook.com/[0-9a-f]{16}\"", Output);
 
+		Play("send Managers FacebookImagePostDialog", "prompt Boo", "frames 1");
+		Assert.Contains("bytes, message \"Boo\n\nTalking Skeleton", Output);
 		Play("send Managers TwitterImagePostDialog", "frames 2", "prompt Spooky", "frames 1");
+		Assert.DoesNotContain("message \"Spooky", Output); // the wall dialog listens no more
 		Assert.True(Upload.LoggedInToTwitter);
 		Assert.Contains("[Twitter] tweet \"Spooky\" with an image of", Output);
 		Assert.Contains("alert \"Twitter\": \"tweet successfull\"", Output);
@@ -488,7 +491,9 @@ set YtPost UploadButton.inputField2 YtTitle
 		Assert.False(File.Exists(Path.Combine(Folder, "gallery", "Talking Skeleton.png")));
 		Assert.Contains("\"A Spooky Vid from Talking Skeleton\"", Output);
 
-		Play("send Managers LogInToYoutube", "send Managers ParseLogin token", "send Managers PostToYouTube");
+		Play("send Managers PostToYouTube", "frames 2");
+		Assert.False(On("YouTubeCommentUI")); // signing in first
+		Play("send Managers ParseLogin token", "frames 1");
 		Assert.True(Upload.LoggedInToYouTube && On("YouTubeCommentUI"));
 		Click("YtPost");
 		Assert.True(Upload.IsUploading && On("Progress"));

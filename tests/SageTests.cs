@@ -98,6 +98,18 @@ public class SageTests : Scene
 		Assert.Equal(1f, Weight("RunRight"), 3);
 		Assert.Equal(0f, Weight("RunForward"), 3);
 		Assert.Equal(1.5f, Find("Soldier").animation["RunRight"].speed, 3);
+		Vector3 at = Find("Soldier").transform.position;
+		Assert.True(at.x > 0.5f && at.z == 0f); // a side-step to the right
+
+		// An instant change reaches the running blend: left, then forward.
+		sage.SetFloat("Direction", -90f, true);
+		Play("frames 20");
+		Assert.Equal(1f, Weight("RunLeft"), 3);
+		Assert.True(Find("Soldier").transform.position.x < at.x);
+		sage.SetFloat("Direction", 0f, true);
+		Play("frames 20");
+		Assert.Equal(1f, Weight("RunForward"), 3);
+		Assert.Equal(0f, Weight("RunLeft"), 3);
 		Assert.True(Find("Soldier").transform.position.z > 0.5f);
 	}
 

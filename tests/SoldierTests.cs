@@ -27,6 +27,7 @@ public class SoldierTests : Scene
 		Assert.Equal("Move", soldier.Get_MainSM_CurrentState());
 		Assert.Equal(1f, Weight("RunRight"), 3);
 		Assert.Equal(0f, Weight("Idle") + Weight("IdleLook"), 3);
+		Assert.True(Find("Soldier").transform.position.x > 0.1f); // stick right runs right
 
 		Play("axis Horizontal 0", "frames 15");
 		Assert.Equal("Idle", soldier.Get_MainSM_CurrentState());

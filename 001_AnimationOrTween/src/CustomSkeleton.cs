@@ -172,17 +172,18 @@ public class CustomSkeleton : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Both branches set the flag to false, so allActiveBool stays false whichever branch runs.
+	/// Turns every group on, or all of them off on the next call.
 	/// </summary>
 	private void setActiveAll()
 	{
 		if(!allActiveBool)
 		{
-			allActiveBool = false;
+			allActiveBool = true;
 		} else
 		{
 			allActiveBool = false;
 		}
+		headActiveBool = bodyActiveBool = armsActiveBool = legsActiveBool = allActiveBool;
 	}
 	
 	/// <summary>

@@ -30,8 +30,10 @@ public class UI_PinchRotate : MonoBehaviour {
 
 	#region IGestureReceiver implementation
 	
+	// Does nothing when already subscribed, so each turn is added once.
 	public void Subscribe()
 	{
+		if( m_bActive ) return;
 		m_bActive = true;
 		FingerGestures.OnRotationBegin += RotateStart;
 		FingerGestures.OnRotationMove += RotateMove;

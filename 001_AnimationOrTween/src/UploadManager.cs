@@ -134,7 +134,7 @@ public class UploadManager : MonoBehaviour
 		EtceteraAndroidManager.promptFinishedWithTextEvent += PostImageToFacebook;
 		
 		// set up the text fields as well as default values
-		EtceteraAndroid.showAlert( "Post Image To Wall:", "EnterMessage", string.Empty );
+		EtceteraAndroid.showAlertPrompt( "Post Image To Wall:", "EnterMessage", "Type your message", string.Empty, "Ok", "Cancel" );
 	}
 
 	//Save the latest captured media to the device's photo gallery
@@ -220,7 +220,7 @@ public class UploadManager : MonoBehaviour
 		string subject = "Talking Skeleton";
 		string body = "Check it out!";
 		string html = "<a href=\"" + m_uploadURL +"\">" + m_uploadURL +"</a>";
-		EtceteraAndroid.showEmailComposer( subject, body, html, false, m_screenGrabPath );
+		EtceteraAndroid.showEmailComposer( string.Empty, subject, body + " " + html, true, m_screenGrabPath );
 	}
 	public void EmailSupport()
 	{
@@ -247,10 +247,7 @@ public class UploadManager : MonoBehaviour
 
 	public void PostToYouTube()
 	{
-		m_mediaType = E_MEDIA_TYPE.VIDEO;
-		SharingUI.Instance.ShareMediaUI.SetActiveRecursively(false);		
-		SharingUI.Instance.YouTubeCommentUI.SetActiveRecursively(true);
-		
+		StartCoroutine(YTPostCoroutine());
 	}
 
 	public void LoadAndPostVideo()
@@ -345,6 +342,7 @@ public class UploadManager : MonoBehaviour
 	
 	void PostImageToFacebook(string message)
 	{
+		EtceteraAndroidManager.promptFinishedWithTextEvent -= PostImageToFacebook;
 		message += "\n\nTalking Skeleton iTunes Link : https://download.example/app";
 		Facebook.instance.postImage( FileManager.Instance.ImageData, message, completionHandler);
 	}

@@ -286,10 +286,11 @@ namespace SageInternal
         /// </summary>
         public void CommitChange()
         {
-            // The value jumps to the target without raising OnChanged.
+            // The value jumps to the target and raises OnChanged, as Update does when it moves.
             if (m_fTargetValue != m_fValue)
             {
                 m_fValue = m_fTargetValue;
+                OnValueChanged(m_fValue);
             }
         }
 

@@ -189,7 +189,7 @@ public class PlaybackInteraction : MonoBehaviour
             playbackActiveTarget.SetActiveRecursively(false);
             playbackActiveBool = false;
 
-            audio.Stop();
+            audioSourceTarget.audio.Stop();
             playRandomIdle();
         }
     }
