@@ -84,8 +84,8 @@ public class ModeTests : Scene
 			"set Toss TossHitCSharp.idleAnims idle0", "active Toss false", "add App PhotoUI", "add App PhotoInteraction", "add App UploadManager",
 			"add App SharingUI", "set App PhotoInteraction.characterTarget Char", "frames 1");
 		SmoothFollow follow = Find("Cam").GetComponent<SmoothFollow>();
-		Play("send App tossModeOn");
-		Assert.False(follow.enabled || Active("interactiveModeTarget"));
+		Play("send App playbackModeOn", "send App tossModeOn");
+		Assert.False(follow.enabled || Active("interactiveModeTarget") || Active("playbackModeTarget") || Active("playbackModeTargetUI"));
 		Assert.True(Active("Toss") && Playing("Char", "tossIdle"));
 		Play("set Char Transform.position 3,0,-8", "send App actionModeOn");
 		Assert.True(follow.enabled && !Active("Toss"));
@@ -154,19 +154,25 @@ public class ModeTests : Scene
 		return typeof(InteractiveMode).GetField("m_eState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Find("App").GetComponent<InteractiveMode>()).ToString();
 	}
 
-	[Fact]
-	public void ALoudSoundIsRecordedThenPlayedBackFromJustBeforeItAtTheCharactersPitch()
+	// A WAV file of SECONDS at 24 kHz for the microphone, loud from FROM to TO seconds, else quiet.
+	private void MicrophoneWav(float seconds, float from, float to)
 	{
 		string wav = Path.Combine(Folder, "talk.wav");
 		using (BinaryWriter w = new BinaryWriter(File.Create(wav)))
 		{
-			int count = 24000 * 4;    // 1.5 s quiet, 1 s loud, 1.5 s quiet at 24 kHz
+			int count = (int)(24000 * seconds);
 			w.Write("RIFF".ToCharArray()); w.Write(36 + count * 2); w.Write("WAVEfmt ".ToCharArray());
 			w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(24000); w.Write(48000); w.Write((short)2); w.Write((short)16);
 			w.Write("data".ToCharArray()); w.Write(count * 2);
-			for (int i = 0; i < count; i++) w.Write((short)(i >= 36000 && i < 60000 ? 16000 * Math.Sin(i * 0.1) : 0));
+			for (int i = 0; i < count; i++) w.Write((short)(i >= 24000 * from && i < 24000 * to ? 16000 * Math.Sin(i * 0.1) : 0));
 		}
 		Environment.SetEnvironmentVariable("MICROPHONE_WAV", wav);
+	}
+
+	[Fact]
+	public void ALoudSoundIsRecordedThenPlayedBackFromJustBeforeItAtTheCharactersPitch()
+	{
+		MicrophoneWav(4, 1.5f, 2.5f);
 		try
 		{
 			AudioSource audio = Interactive("set App InteractiveMode.m_fcharPitch 1.4");
@@ -179,10 +185,31 @@ public class ModeTests : Scene
 			Assert.True(Playing("Char", "talk0"));
 			Assert.True(audio.m_playing && audio.clip.name == "Microphone" && audio.pitch == 1.4f);
 			Assert.InRange(audio.time, 1f, 1.15f);    // from half a second before the loud start at 1.5 s
-			Play("frames 45");
+			Play("frames 45");    // to the end (about 1.6 s) at pitch 1.4, then the 1.25 s delay
+			Assert.DoesNotContain("Finished playing", Output);
+			Play("frames 35");
 			Assert.Contains("Finished playing", Output);
 			Assert.Equal("LISTENING", State());
 			Assert.False(audio.m_playing);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("MICROPHONE_WAV", null);
+		}
+	}
+
+	[Fact]
+	public void ARecordingAcrossTheLoopingBuffersEndPlaysFromJustBeforeIt()
+	{
+		MicrophoneWav(10, 9.5f, 10);
+		try
+		{
+			AudioSource audio = Interactive("set App InteractiveMode.sleepingTime 20");
+			for (int i = 0; i < 320 && State() != "PLAYING"; i++) Play("frames 1");
+			Assert.True(audio.m_playing);
+			Assert.InRange(audio.time, 9f, 9.15f);
+			Play("frames 30");
+			Assert.DoesNotContain("Finished playing", Output);
 		}
 		finally
 		{
@@ -216,8 +243,8 @@ public class ModeTests : Scene
 	[Fact]
 	public void AfterSleepingTimeItSleepsSnoringAndATapWakesIt()
 	{
-		AudioSource audio = Interactive("set App InteractiveMode.sleepingTime 2");
-		Play("frames 62");
+		AudioSource audio = Interactive("set App InteractiveMode.sleepingTime 6");
+		Play("frames 190");    // past a new idle at 5 s
 		Assert.Equal("SLEEPING", State());
 		Assert.Equal("snore", audio.clip.name);
 		Assert.True(audio.m_playing && audio.loop);
@@ -264,6 +291,9 @@ public class ModeTests : Scene
 		Assert.True(key.m_playing && Playing("Char", "kAnim2") && Playing("sounds02Prop", "kAnim2"));
 		List<string> queued = new List<string>(Find("Char").animation.Queued);
 		Assert.Equal("propIdle1", queued[queued.Count - 1]);    // the set's prop idle after
+
+		Play("send KB soundPack01sound01", "send KB soundPack01PlayNoteC1", "frames 150");    // set 1's prop has no idle clip
+		Assert.DoesNotContain("Exception", Output);
 	}
 
 	[Fact]

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -179,7 +180,9 @@ set YtPost UploadButton.inputField2 YtTitle
 	[Fact]
 	public void PhotoModeOnPlacesAndPosesTheCharacterAndOffPutsItBack()
 	{
-		Photo();
+		Photo(false);
+		Play("new Stage", "set Stage Transform.position 0,0,10", "set Character Transform.parent Stage", "set Character Transform.position 1,0,3",
+			"send Managers photoModeOn", "frames 3");
 		GameObject caption = AddCaption("Cap");
 		Transform character = Find("Character").transform;
 		Assert.Equal("Placement", character.parent.gameObject.name);
@@ -188,7 +191,7 @@ set YtPost UploadButton.inputField2 YtTitle
 		Assert.True(!Get<SmoothFollow>("MainCam").enabled && Playing("PoseA"));
 
 		Play("send Managers photoModeOff", "frames 1");
-		Assert.True(character.parent == null && character.position == new Vector3(1, 0, 3));
+		Assert.True(character.parent == Find("Stage").transform && character.position == new Vector3(1, 0, 3));
 		Assert.Equal(45f, character.rotation.eulerAngles.y, 3);
 		Assert.True(Get<SmoothFollow>("MainCam").enabled && !caption.activeSelf);
 
@@ -215,7 +218,6 @@ set YtPost UploadButton.inputField2 YtTitle
 	public void CameraTogglesSwapsEnablesAndSwitchesOffAfterItsDelay()
 	{
 		Photo();
-		Click("CameraOnOffButton");
 		Assert.True(On("envOnOffTarget") && !On("photoSwapUItarget") && !Get<Renderer>("ARPlane").enabled && RenderSettings.fog);
 		Click("CameraOnOffButton");
 		Assert.True(!On("envOnOffTarget") && On("photoUploadUItarget") && Get<Renderer>("ARPlane").enabled && !RenderSettings.fog);
@@ -252,17 +254,18 @@ set YtPost UploadButton.inputField2 YtTitle
 		Play("new CamPlane", "add CamPlane Renderer", "set CamPlane Renderer.sharedMaterial CamMat", "new Webcam", "add Webcam WebcamTexturePlain",
 			"set Webcam WebcamTexturePlain.ARtarget CamPlane", "frames 1");
 		Assert.Equal("Back Camera 640x480", Texture("CamPlane"));
+		WebCamTexture back = (WebCamTexture)Get<Renderer>("CamPlane").sharedMaterial.mainTexture;
 		Play("send Webcam CameraSwap", "frames 2");
 		WebCamTexture front = (WebCamTexture)Get<Renderer>("CamPlane").sharedMaterial.mainTexture;
 		Assert.Equal("Front Camera", front.name);
-		Assert.True(front.isPlaying);
+		Assert.True(front.isPlaying && !back.isPlaying);
 		Play("send Webcam CameraSwap", "frames 2");
 		Assert.Equal("Back Camera 640x480", Texture("CamPlane"));
 
 		Play("add PhotoMode LEDflashManager", "set PhotoMode LEDflashManager.LedUIphotoTarget photoLEDflashUItarget",
 			"set PhotoMode LEDflashManager.swapCameraUImenuTarget photoSwapUItarget", "frames 1");
 		Assert.True(!On("photoSwapUItarget") && Find("photoLEDflashUItarget") == null);
-		Play("send PhotoMode PHOTOcameraToggle", "send PhotoMode PHOTOcameraToggle");
+		Play("send PhotoMode PHOTOcameraToggle");
 		Assert.True(On("photoSwapUItarget"));
 		Play("frames 1");
 		Assert.False(On("photoSwapUItarget"));
@@ -464,9 +467,11 @@ set YtPost UploadButton.inputField2 YtTitle
 		Play("send Managers OpenLink");
 		Assert.Matches("web view of \"https://www.facebook.com/[0-9a-f]{16}\"", Output);
 
-		Play("send Managers FacebookImagePostDialog", "prompt Boo", "frames 1");
-		Assert.Contains("bytes, message \"Boo\n\nTalking Skeleton", Output);
-		Play("send Managers TwitterImagePostDialog", "frames 2", "prompt Spooky", "frames 1");
+		// Each dialog opened twice, the first prompt cancelled: one post each.
+		Play("send Managers FacebookImagePostDialog", "send Managers FacebookImagePostDialog", "prompt Boo", "frames 1");
+		Assert.Single(Regex.Matches(Output, "bytes, message \"Boo\n\nTalking Skeleton"));
+		Play("send Managers TwitterImagePostDialog", "frames 2", "send Managers TwitterImagePostDialog", "frames 2", "prompt Spooky", "frames 1");
+		Assert.Single(Regex.Matches(Output, "tweet \"Spooky\""));
 		Assert.DoesNotContain("message \"Spooky", Output); // the wall dialog listens no more
 		Assert.True(Upload.LoggedInToTwitter);
 		Assert.Contains("[Twitter] tweet \"Spooky\" with an image of", Output);

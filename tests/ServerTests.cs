@@ -192,6 +192,10 @@ public class ServerTests : Scene
 		Assert.Equal("https://h:1", AppManager.Server);
 		Assert.Equal("7", AppManager.FacebookAppID);
 		Assert.Equal("https://assets.example/crazyfan/assets/stage/", Find("App").GetComponent<AppManager>().AssetServerRoot);
+
+		Engine.Reset();
+		Play("new App", "add App AppManager", "set App AppManager.m_FacebookApp LOCAL", "play");
+		Assert.Equal("https://api-server.example", AppManager.Server);    // stage's, as its asset root
 	}
 
 	[Fact]

@@ -179,9 +179,10 @@ public class AppManager : MonoBehaviour
 #endregion Properties
 	void Awake()
 	{
-		// Set the server address 
-		AppManager.Server =  m_ServerTable[m_FacebookApp].ToString();	
-		AppManager.FacebookAppID =  m_FacebookAppIDTable[m_FacebookApp].ToString();
+		// Set the server address; apps with no entries of their own use stage's, as the asset root does
+		eFacebookApp app = m_ServerTable.ContainsKey(m_FacebookApp) ? m_FacebookApp : eFacebookApp.STAGE;
+		AppManager.Server =  m_ServerTable[app].ToString();	
+		AppManager.FacebookAppID =  m_FacebookAppIDTable[app].ToString();
 		
 		// If testing in the Flash player use http, otherwise https
 		if(m_Testing && (UnityEngine.Application.platform == RuntimePlatform.FlashPlayer))

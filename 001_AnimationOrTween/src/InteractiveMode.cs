@@ -108,6 +108,8 @@ public class InteractiveMode : MonoBehaviour {
 		// source's clip, so Average reads from this clip.
 		audio.clip			=	Microphone.Start( MIC_TAG, true, LENGTH_SECONDS, FREQUENCY );
 		m_BounceTimer = 0;
+		// The phone's delay, as the volumes above are the phone's.
+		m_fStopTimeDelay = m_fStopTimeDelay_IPHONE;
 		// In the editor, editor thresholds replace the inspector values.
 		if (Application.platform == RuntimePlatform.OSXEditor)
 		{
@@ -146,7 +148,6 @@ public class InteractiveMode : MonoBehaviour {
 			
 			playNewRandomIdle();
 			idleTimer = 0;
-			sleepTimer = 0;
 		}
 		
 		idleTimeDisplay.text = "idleTime : " + idleTimer;
@@ -301,6 +302,9 @@ public class InteractiveMode : MonoBehaviour {
 				if( m_fAverage < m_fStopVol )
 				{
 					m_fEnd	=	Microphone.GetPosition( MIC_TAG ) / (float) FREQUENCY;
+					// A recording across the looping buffer's end ends a buffer length on.
+					if( m_fEnd < m_fStart )
+						m_fEnd += LENGTH_SECONDS;
 					// The microphone is stopped before playback, and PLAYING restarts it once the
 					// stop time passes.
 					Microphone.End( MIC_TAG );
@@ -308,9 +312,9 @@ public class InteractiveMode : MonoBehaviour {
 					// the start threshold is heard; clamped so the start stays between 0 and the
 					// end position.
 					audio.time	=	Mathf.Clamp( m_fStart - 0.5f, 0, m_fEnd );
-					// Playback lasts the recorded span plus a delay, e.g. start 2.0 s, end 4.5 s
-					// and delay 0 stop 2.5 s from now; the pitch change is not taken into account.
-					m_fStopTime	=	Time.time + (m_fEnd - m_fStart) + m_fStopTimeDelay;
+					// Playback lasts from the play position to the end at the character's pitch, plus
+					// a delay, e.g. from 1.5 s to 4.5 s at pitch 0.8 and delay 1.25 stop 5 s from now.
+					m_fStopTime	=	Time.time + (m_fEnd - audio.time) / m_fcharPitch + m_fStopTimeDelay;
 					Debug.Log( "Playing from " + audio.time );
 					audio.pitch = m_fcharPitch;
 					audio.Play();

@@ -453,11 +453,15 @@ void actionModeOn ()
             actionModeTargetUI.SetActiveRecursively(false);
             photoModeTarget.SetActiveRecursively(false);
             photoModeTargetUI.SetActiveRecursively(false);
+            playbackModeTarget.SetActiveRecursively(false);
+            playbackModeTargetUI.SetActiveRecursively(false);
+            playbackActiveModeTargetUI.SetActiveRecursively(false);
             RenderSettings.fog = true;
             keyboardModeOnBool = false;
             actionModeOnBool = false;
             danceModeOnBool = false;
             tossModeOnBool = true;
+            playbackModeOnBool = false;
             photoModeOnBool = false;
             tossModeTarget.SetActiveRecursively(true);
             tossModeTargetUI.SetActiveRecursively(true);

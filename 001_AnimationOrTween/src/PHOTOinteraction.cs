@@ -79,8 +79,9 @@ public class PhotoInteraction : MonoBehaviour {
 			characterPropTarget.animation.CrossFade( idleAnims[idleAnimToPlay].name, 0.5f);
 		}
 		
-		// cameraToggleBool starts false, so this first call takes the else branch: camera and
-		// image hidden, scene and fog on, camera buttons hidden.
+		// OnEnable has already toggled, so the flag is cleared again and this call takes the else
+		// branch: camera and image hidden, scene and fog on, camera buttons hidden.
+		cameraToggleBool = false;
 		PHOTOcameraToggle();
 	}
 	

@@ -68,9 +68,8 @@ public class PhotoUI : MonoBehaviour {
 	public void Deactivate() {
 		HideFloatingMessage();		
 		m_characterTransform.parent = m_characterStartParent;
-		// The start position was saved in world space but is restored as a local position under
-		// the original parent.
-		m_characterTransform.localPosition = m_characterStartPos;
+		// The start position was saved in world space and is restored in world space.
+		m_characterTransform.position = m_characterStartPos;
 		m_characterTransform.localScale = m_characterStartScale;
 		m_characterTransform.rotation = m_characterStartRot;
 		

@@ -455,10 +455,8 @@ public class SoundsPack01 : MonoBehaviour
 			{
 				character.animation.PlayQueued(idlePropAnimationClips[idleAnimToPlay].name, QueueMode.CompleteOthers);
 			}
-			if(characterProp != null)
+			if(characterProp != null && idlePropAnimationClips[idleAnimToPlay]!=null)
 			{
-				// Unlike the character and the active prop, this line is not guarded by the null
-				// check on the clip.
 				characterProp.animation.PlayQueued(idlePropAnimationClips[idleAnimToPlay].name, QueueMode.CompleteOthers);
 			}
 			if(b_activeProp && idlePropAnimationClips[idleAnimToPlay]!=null)
@@ -498,7 +496,7 @@ public class SoundsPack01 : MonoBehaviour
 			{
 				character.animation.CrossFade(idlePropAnimationClips[idleAnimToPlay].name, idleCrossFade);
 			}
-			if(characterProp != null)
+			if(characterProp != null && idlePropAnimationClips[idleAnimToPlay]!=null)
 			{
 				characterProp.animation.CrossFade(idlePropAnimationClips[idleAnimToPlay].name, idleCrossFade);
 			}

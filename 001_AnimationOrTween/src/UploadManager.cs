@@ -131,6 +131,7 @@ public class UploadManager : MonoBehaviour
 	public void FacebookImagePostDialog() 
 	{
 		// optionally chain in some callbacks
+		EtceteraAndroidManager.promptFinishedWithTextEvent -= PostImageToFacebook;	// a cancelled prompt left it listening
 		EtceteraAndroidManager.promptFinishedWithTextEvent += PostImageToFacebook;
 		
 		// set up the text fields as well as default values
@@ -555,6 +556,7 @@ public class UploadManager : MonoBehaviour
 			yield return null;
 		}
 		EtceteraAndroid.showAlertPrompt( "Tweet Image", "Enter message", "Type your message", "Talking Skeleton is cool!", "Ok", "Cancel" );
+		EtceteraAndroidManager.promptFinishedWithTextEvent -= TweetImage;	// a cancelled prompt left it listening
 		EtceteraAndroidManager.promptFinishedWithTextEvent += TweetImage;
 	}
 

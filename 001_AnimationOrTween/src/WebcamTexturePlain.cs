@@ -93,19 +93,19 @@ public class WebcamTexturePlain : MonoBehaviour {
 		// running on later frames.
 		if (!frontCamera)
 		{
-			backTex.Play();
+			frontTex.Play();
 			ARtarget.SetActive(true);
 			ARtarget.renderer.enabled = true;
-			ARtarget.renderer.sharedMaterial.mainTexture = backTex;
+			ARtarget.renderer.sharedMaterial.mainTexture = frontTex;
 			ARtarget.transform.Rotate(Vector3.down * Time.deltaTime, Space.World);
 			frontCamera = true;
 		}
 		else
 		{
-			frontTex.Play();
+			backTex.Play();
 			ARtarget.SetActive(true);
 			ARtarget.renderer.enabled = true;
-			ARtarget.renderer.sharedMaterial.mainTexture = frontTex;
+			ARtarget.renderer.sharedMaterial.mainTexture = backTex;
 			ARtarget.transform.Rotate(Vector3.down * Time.deltaTime, Space.World);
 			frontCamera = false;
 		}
