@@ -39,9 +39,9 @@ public class CheckTime6W : MonoBehaviour
 	
 	void Start()
 	{
-		// A missing key reads 0, but so does a real hour, minute or second of zero, so a target
-		// stored at e.g. 14:00:00 is replaced here with the current time and fires at once.
-		if(PlayerPrefs.GetInt("Time Stamp Hour") == 0 || PlayerPrefs.GetInt("Time Stamp Minute") == 0 || PlayerPrefs.GetInt("Time Stamp Seconds") == 0 ||
+		// A missing key reads 0. A day, month or year is never 0, but an hour, minute or second
+		// may be, so for those the key itself is looked up.
+		if(!PlayerPrefs.HasKey("Time Stamp Hour") || !PlayerPrefs.HasKey("Time Stamp Minute") || !PlayerPrefs.HasKey("Time Stamp Seconds") ||
 			PlayerPrefs.GetInt("Date Stamp Day") == 0 || PlayerPrefs.GetInt("Date Stamp Month") == 0 || PlayerPrefs.GetInt("Date Stamp Year") == 0)
 		{
 			Debug.Log("Setting timestamp");

@@ -38,9 +38,9 @@ public class CheckTimeXsell : MonoBehaviour {
 	
 	void Start()
 	{
-		// Any stored field equal to 0, including a real zero hour, minute or second, resets the
-		// target to now, so the reminder shows on that launch.
-		if(PlayerPrefs.GetInt("Xsell Time Stamp Hour") == 0 || PlayerPrefs.GetInt("Xsell Time Stamp Minute") == 0 || PlayerPrefs.GetInt("Xsell Time Stamp Seconds") == 0 ||
+		// A missing field resets the target to now, so the reminder shows on that launch; a real
+		// zero hour, minute or second is kept.
+		if(!PlayerPrefs.HasKey("Xsell Time Stamp Hour") || !PlayerPrefs.HasKey("Xsell Time Stamp Minute") || !PlayerPrefs.HasKey("Xsell Time Stamp Seconds") ||
 			PlayerPrefs.GetInt("Xsell Date Stamp Day") == 0 || PlayerPrefs.GetInt("Xsell Date Stamp Month") == 0 || PlayerPrefs.GetInt("Xsell Date Stamp Year") == 0)
 		{
 			Debug.Log("Setting timestamp");

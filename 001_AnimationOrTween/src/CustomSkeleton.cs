@@ -121,6 +121,12 @@ public class CustomSkeleton : MonoBehaviour {
 		EtceteraAndroid.showAlertPrompt( title, message, defaultText, defaultText, "OK", "Cancel" );
 		EtceteraAndroidManager.promptFinishedWithTextEvent += SetSkeletonName;
 	}
+
+	// A prompt cancelled, or still open when the skeleton goes, must not call back into it later.
+	void OnDestroy()
+	{
+		EtceteraAndroidManager.promptFinishedWithTextEvent -= SetSkeletonName;
+	}
 	
 	/// <summary>
 	/// Each group toggle flips one flag; several groups can be on at once, and every setMatN call

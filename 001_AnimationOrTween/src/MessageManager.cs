@@ -69,9 +69,8 @@ public class MessageManager : MonoBehaviour {
 		if(buttonLabel != null) {
 			buttonLabel.text = strButton;
 		}
-		// Each call adds another handler and none are removed here, so repeated calls stack
-		// callbacks on the same button.
-		UIEventListener.Get(buttonObject).onClick += callback;
+		// The button calls back only the latest caller; an earlier message's handler is replaced.
+		UIEventListener.Get(buttonObject).onClick = callback;
 		m_bShowingMessage = true;
 	}
 	#endregion
@@ -86,12 +85,12 @@ public class MessageManager : MonoBehaviour {
 		}
 		
 		ShowMessage(strMessage);
-		// m_frameCount is a field, so two overlapping coroutines share one counter and can end
-		// each other's timing early.
-		for (m_frameCount = 0; m_frameCount < n; m_frameCount++) {
+		// Each coroutine counts its own frames, and hides only its own message, not a later one.
+		for (int iFrame = 0; iFrame < n; iFrame++) {
 			yield return null;
 		}
-		HideMessage();
+		if (messageLabel == null || messageLabel.text == strMessage)
+			HideMessage();
 	}
 	#endregion
 	

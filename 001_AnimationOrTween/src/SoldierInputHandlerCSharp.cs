@@ -19,8 +19,8 @@ public class SoldierInputHandlerCSharp : MonoBehaviour {
 			gameController.Direction = m_fDirection;
 			gameController.Speed = m_fSpeed;
 			
-			// Only one button event is handled per frame, checked in this order, so a Fire3
-			// release in the same frame as a Fire1 press is missed.
+			// Only one button press is handled per frame, checked in this order; a Fire3 release
+			// is always handled.
 			if (Input.GetButtonDown("Fire1"))
 			{
 				gameController.Transition_MainSM_JumpState();
@@ -33,7 +33,7 @@ public class SoldierInputHandlerCSharp : MonoBehaviour {
 			{
 				gameController.Start_ArmsSM(0.25f);
 			}
-			else if (Input.GetButtonUp("Fire3"))
+			if (Input.GetButtonUp("Fire3"))
 			{
 				gameController.Stop_ArmsSM(0.25f);
 			}

@@ -102,11 +102,13 @@ public class TossHitCSharp : MonoBehaviour {
 	
 	/// <summary>
 	/// Only one hit counts until the death timer resets beenHit, so a second collision during the
-	/// reaction scores nothing.
+	/// reaction scores nothing; a hit after the round is over scores nothing either.
 	/// </summary>
 	void OnCollisionEnter(Collision theObject) {
 		if(beenHit == false && theObject.gameObject.name == hittingObjectName) {
-			playerScore += scoreValue;
+			if(gameOver == false) {
+				playerScore += scoreValue;
+			}
 			// Requires charHitAnims to be non-empty; Random.Range with int bounds excludes the
 			// upper bound, so the index stays in range.
 			hitAnimToPlay = UnityEngine.Random.Range(0, charHitAnims.Count);

@@ -482,7 +482,7 @@ public class UploadManager : MonoBehaviour
 			ShowScreenGrab(tex);
 
 		
-		m_bHaveScreenGrab = true;
+		m_bHaveScreenGrab = (tex != null);
 		yield return null;
 		if(MessageManager.Instance)
 			MessageManager.Instance.HideMessage();

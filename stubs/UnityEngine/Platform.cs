@@ -213,6 +213,8 @@ namespace UnityEngine
 			return All.TryGetValue(key, out value) && value.ValueKind == JsonValueKind.Number ? value.GetInt32() : 0;
 		}
 
+		public static bool HasKey(string key) { return All.ContainsKey(key); }
+
 		public static string GetString(string key)
 		{
 			JsonElement value;
