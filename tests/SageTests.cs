@@ -114,6 +114,37 @@ public class SageTests : Scene
 	}
 
 	[Fact]
+	public void EditedConditionsStillJudgeTheVariable()
+	{
+		SageController sage = Soldier(typeof(SoldierSL_GameController));
+
+		// At speed 0, starting on speed >= 0.1 does not start; at speed 1 it does.
+		Condition(sage, "StartMoving").ConditionType = SageConditionStateNodeSlot.SageConditionType.GreaterEqual;
+		Play("frames 3");
+		Assert.Equal("Idle", sage.GetStateMachineCurrentState("Main"));
+		sage.SetFloat("Speed", 1f);
+		Play("frames 3");
+		Assert.Equal("Move", sage.GetStateMachineCurrentState("Main"));
+
+		// Running at 1, stopping on speed <= 0.2, or its reaction set again, does not stop.
+		Condition(sage, "StopMoving").ConditionValue = 0.2f;
+		Play("frames 3");
+		Assert.Equal("Move", sage.GetStateMachineCurrentState("Main"));
+		Condition(sage, "StopMoving").ConditionReaction = SageConditionStateNodeSlot.SageConditionReaction.Transisiton;
+		Play("frames 3");
+		Assert.Equal("Move", sage.GetStateMachineCurrentState("Main"));
+	}
+
+	private static SageConditionStateNodeSlot Condition(SageController sage, string name)
+	{
+		foreach (ISageNode node in sage.LibraryRuntime.FindStateGraph("Main").Nodes)
+		{
+			if (node is SageBaseStateNode && ((SageBaseStateNode)node).Name == name) return (SageConditionStateNodeSlot)node.Slots[0];
+		}
+		return null;
+	}
+
+	[Fact]
 	public void TriggerMessageMovesActiveGraphs()
 	{
 		SageController sage = Soldier(typeof(SoldierSL_GameController));
@@ -219,6 +250,80 @@ public class SageTests : Scene
 			SageFactory.OnLibraryAdded -= added;
 			SageFactory.OnNodeLinkAdded -= linked;
 		}
+	}
+
+	[Fact]
+	public void FloatNodesCombineInputsOfAnyRange()
+	{
+		ISageGraph graph = SageFactory.CreateGraph(SageFactory.CreateLibrary(), SageGraphType.Blend);
+		ISageNodePort a = SageFactory.CreateNode(graph, SageNodeType.FloatVariable).Slots[0].Outputs[0];
+		ISageNodePort b = SageFactory.CreateNode(graph, SageNodeType.FloatVariable).Slots[0].Outputs[0];
+		ISageNodeSlot min = SageFactory.CreateNode(graph, SageNodeType.FloatMin).Slots[0];
+		ISageNodeSlot max = SageFactory.CreateNode(graph, SageNodeType.FloatMax).Slots[0];
+		foreach (ISageNodeSlot slot in new[] { min, max })
+		{
+			SageFactory.CreateNodeLink(SageNodeLinkType.Base, slot.Inputs[0], a);
+			SageFactory.CreateNodeLink(SageNodeLinkType.Base, slot.Inputs[1], b);
+		}
+		a.Value = -2f;
+		b.Value = -1f;
+		Assert.Equal(-1f, max.Outputs[0].Value);
+		a.Value = 3f;
+		b.Value = 2f;
+		Assert.Equal(2f, min.Outputs[0].Value);
+
+		// Two blend entries that meet at 0.5 share the weight there.
+		ISageNode blend = SageFactory.CreateNode(graph, SageNodeType.FloatBlend);
+		((SageFloatBlendEntryNodeSlot)blend.Slots[1]).Max = 0.5f;
+		((SageFloatBlendEntryNodeSlot)blend.Slots[2]).Min = 0.5f;
+		SageFactory.CreateNodeLink(SageNodeLinkType.Base, blend.Slots[0].Inputs[0], a);
+		a.Value = 0.5f;
+		Assert.Equal(0.5f, blend.Slots[1].Outputs[0].Value);
+		Assert.Equal(0.5f, blend.Slots[2].Outputs[0].Value);
+	}
+
+	[Fact]
+	public void BlendGraphClipsReportTheirTimes()
+	{
+		Play("new Soldier", "clip Soldier Long 2", "clip Soldier Short 0.6");
+		ISageLibrary library = SageFactory.CreateLibrary();
+		library.AnimTarget = Find("Soldier").animation;
+		ISageBlendGraph graph = (ISageBlendGraph)SageFactory.CreateGraph(library, SageGraphType.Blend);
+		foreach (string clip in new[] { "Long", "Short" })
+		{
+			((SageAnimationClipNodeSlot)SageFactory.CreateNode(graph, SageNodeType.AnimationClip).Slots[0]).Name = clip;
+		}
+		library.AnimTarget["Long"].time = 0.1f;
+		library.AnimTarget["Short"].time = 0.5f;
+		Assert.Equal(0.5f, graph.CurrentTime);
+
+		// A clip slot can be named before it is in a graph.
+		Assert.Equal("Long", new SageAnimationClipNodeSlot { Name = "Long" }.Name);
+	}
+
+	[Fact]
+	public void RangesAndDefaultsAreKeptAsGiven()
+	{
+		// Loaded ranges above the starting 0 to 1 keep their Min.
+		ISageLibrary library = SageFactory.CreateLibrary();
+		SageFloatVariable height = (SageFloatVariable)SageFactory.CreateVariable(library, SageVariableType.Float);
+		height.Max = 10f;
+		height.Min = 5f;
+		height.DefaultValue = 8f;
+		ISageGraph graph = SageFactory.CreateGraph(library, SageGraphType.Blend);
+		SageFloatBlendEntryNodeSlot entry = (SageFloatBlendEntryNodeSlot)SageFactory.CreateNode(graph, SageNodeType.FloatBlend).Slots[1];
+		entry.Max = 10f;
+		entry.Min = 5f;
+		ISageLibrary copy = SageFactory.CreateLibrary(library.WriteToConfig());
+		SageFloatVariable copied = (SageFloatVariable)copy.FindVariable("default");
+		Assert.Equal(new[] { 5f, 10f, 8f }, new[] { copied.Min, copied.Max, copied.DefaultValue });
+		Assert.Equal(5f, ((SageFloatBlendEntryNodeSlot)copy.FindBlendGraph(graph.Guid).Nodes[0].Slots[1]).Min);
+
+		// A new default equal to the current value is taken.
+
+		height.Value = 6f;
+		height.DefaultValue = 6f;
+		Assert.Equal(6f, height.DefaultValue);
 	}
 
 	[Fact]

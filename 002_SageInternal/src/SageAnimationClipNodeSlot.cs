@@ -229,7 +229,7 @@ namespace SageInternal
 
 						// Only ClampForever is held at the end; SetAnimState has already turned
 						// Clamp and Once into it.
-						if (BlendGraph.WrapMode == WrapMode.ClampForever &&
+						if (Library.AnimTarget[m_szName].wrapMode == WrapMode.ClampForever &&
 							Library.AnimTarget[m_szName].time >
 							Library.AnimTarget[m_szName].length)
 						{
@@ -322,9 +322,9 @@ namespace SageInternal
 
 					EnableAnimState();
 					SetAnimState(0.0f, FinalSpeed,
-								 BlendGraph.ParentGraph != null? BlendGraph.ParentGraph.Layer: 0,
-								 BlendGraph.ParentGraph != null? BlendGraph.ParentGraph.BlendMode: AnimationBlendMode.Blend,
-								 BlendGraph.WrapMode,
+								 BlendGraph != null && BlendGraph.ParentGraph != null? BlendGraph.ParentGraph.Layer: 0,
+								 BlendGraph != null && BlendGraph.ParentGraph != null? BlendGraph.ParentGraph.BlendMode: AnimationBlendMode.Blend,
+								 BlendGraph != null? BlendGraph.WrapMode: WrapMode.Default,
 								 false);
 
 					if (BlendGraph != null                &&

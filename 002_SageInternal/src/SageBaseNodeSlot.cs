@@ -206,7 +206,7 @@ namespace SageInternal
 			}
 			for(int i = 0; i < this.Outputs.Count; i++)
 			{
-				oConfig.NodePortInputs.Add(this.Outputs[i].WriteToConfig());
+				oConfig.NodePortOutputs.Add(this.Outputs[i].WriteToConfig());
 			}
 			return oConfig;
 		}

@@ -37,7 +37,7 @@ namespace SageInternal
 						float newTime =
 							(Nodes[i].Slots[0] as SageAnimationClipNodeSlot).GetCurrentTime();
 
-						if (newTime > maxTime)
+						if (newTime > time)
 						{
 							maxTime = newMaxTime;
 							time = newTime;

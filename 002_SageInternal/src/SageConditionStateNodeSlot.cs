@@ -82,7 +82,7 @@ namespace SageInternal
 			set
 			{
 				m_eConditionType = value;
-				UpdateCondition(m_fConditionValue);
+				UpdateCondition(m_fCurrentValue);
 			}
 		}
 
@@ -95,7 +95,7 @@ namespace SageInternal
 			set
 			{
 				m_eConditionReaction = value;
-				UpdateCondition(m_fConditionValue);
+				UpdateCondition(m_fCurrentValue);
 			}
 		}
 
@@ -108,7 +108,7 @@ namespace SageInternal
 			set
 			{
 				m_fConditionValue = value;
-				UpdateCondition(m_fConditionValue);
+				UpdateCondition(m_fCurrentValue);
 			}
 		}
 
@@ -528,6 +528,7 @@ namespace SageInternal
 			m_eConditionType = (SageConditionType)Config.Ints.Get("ConditionType", (int)SageConditionType.Equal);
 			m_eConditionReaction = (SageConditionReaction)Config.Ints.Get("ConditionReaction", (int)SageConditionReaction.Transisiton);
 			m_fConditionValue = Config.Floats.Get("ConditionValue", 0.0f);
+			DestroyDelegate();
 			m_oFloatVariable = null;
 			// A missing key keeps the current Guid. If no float variable with that Guid exists,
 			// the variable stays null but the Guid is kept, so WriteToConfig still saves it.

@@ -45,7 +45,7 @@ namespace SageInternal
 			// the source port.
 			if (source.VariableType == SageVariableType.Float)
 			{
-				float maxFoundValue = 0.0f;
+				float maxFoundValue = float.MinValue;
 				int foundFloatInputs = 0;
 				for (int sourceIndex = 0; sourceIndex < Inputs.Count; sourceIndex++)
 				{

@@ -45,7 +45,7 @@ namespace SageInternal
 			// the source port.
 			if (source.VariableType == SageVariableType.Float)
 			{
-				float minFoundValue = 1.0f;
+				float minFoundValue = float.MaxValue;
 				int foundFloatInputs = 0;
 				for (int sourceIndex = 0; sourceIndex < Inputs.Count; sourceIndex++)
 				{

@@ -33,10 +33,10 @@ namespace SageInternal
             }
             set
             {
-                // The comparison is against the current value, not the target. In limit mode,
+                // The comparison is against both the current value and the target. In limit mode,
                 // assigning the current value while a change toward another target is running
-                // leaves that target in place.
-                if (value != m_fValue)
+                // makes it the target, so the change stops.
+                if (value != m_fValue || value != m_fTargetValue)
                 {
                     // In limit mode only the target is clamped and stored. No event fires here;
                     // Update moves the value and notifies.
@@ -91,7 +91,7 @@ namespace SageInternal
             }
             set
             {
-                if (value != m_fValue)
+                if (value != m_fDefaultValue || value < m_fMin || value > m_fMax)
                 {
                     m_fDefaultValue = value;
                     if (m_fDefaultValue < m_fMin)
@@ -425,10 +425,11 @@ namespace SageInternal
         {
             base.ReadFromConfig(config);
             // Order matters. Min is read while Max still holds its old value, so a loaded Min
-            // above the old Max is clamped. With the initial Max of 1, loading Min 5 and Max 10
-            // ends with Min 1 and Max 10.
+            // above the old Max is clamped; it is read again once Max is loaded. With the initial
+            // Max of 1, loading Min 5 and Max 10 ends with Min 5 and Max 10.
             Min = Config.Floats.Get("Min", Min);
             Max = Config.Floats.Get("Max", Max);
+            Min = Config.Floats.Get("Min", Min);
             // The default is clamped first and then assigned to Value. LimitChange is read only
             // afterwards, so this assignment uses the previous mode.
             Value = DefaultValue = Config.Floats.Get("DefaultValue", DefaultValue);

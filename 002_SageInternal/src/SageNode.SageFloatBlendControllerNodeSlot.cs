@@ -103,8 +103,8 @@ namespace SageInternal
 			}
 
 			//2. Calculate triangle math simple way
-			//calculate blending ambiguity "scale"
-			float blendAmountFactor = (m_fValue - m_fCurrentBlendingMinOfMaxs) / (m_fCurrentBlendingMaxOfMins - m_fCurrentBlendingMinOfMaxs);
+			//calculate blending ambiguity "scale" (an even split where two ranges only touch)
+			float blendAmountFactor = m_fCurrentBlendingMaxOfMins == m_fCurrentBlendingMinOfMaxs ? 0.5f : (m_fValue - m_fCurrentBlendingMinOfMaxs) / (m_fCurrentBlendingMaxOfMins - m_fCurrentBlendingMinOfMaxs);
 
 			//Check if you have only one output to blend from
 			if(m_oBlendingSlots.Count == 1)

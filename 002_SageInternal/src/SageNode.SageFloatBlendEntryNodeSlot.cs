@@ -73,9 +73,10 @@ namespace SageInternal
 			base.ReadFromConfig(config);
 			
 			// Min is read before Max, so a configured min above the current max is clamped to that
-			// max first.
+			// max first; it is read again once Max is loaded.
 			Min = Config.Floats.Get("Min", Min);
 			Max = Config.Floats.Get("Max", Max);
+			Min = Config.Floats.Get("Min", Min);
 		}
 		
 		public override SageNodeSlotConfig WriteToConfig()

@@ -138,6 +138,7 @@ namespace SageInternal
 			base.ReadFromConfig(config);
 			
 			// Read our variable reference
+			DestroyDelegate();
 			m_oFloatVariable = null;
 			// When the config has no VariableGuid, the current guid is kept as the default.
 			m_oFloatVariableGuid = new Guid(Config.Strings.Get("VariableGuid", m_oFloatVariableGuid.ToString()));
