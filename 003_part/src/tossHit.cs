@@ -43,6 +43,7 @@ public class tossHit : MonoBehaviour
     public float idleTimer;
     public int idleTimeoutMin = 3;
     public int idleTimeoutMax = 5;
+    private int idleTimeout; // the limit drawn for the idle playing, 0 until drawn
     public float idleCrossFade = 1.0f;
 
     public AudioClip[] tauntAudio;
@@ -90,10 +91,15 @@ public class tossHit : MonoBehaviour
             timer += Time.deltaTime;
         }
 
-        // The int overload excludes the maximum, so with 3 and 5 the limit is 3 or 4 seconds.
-        if(idleTimer > UnityEngine.Random.Range(idleTimeoutMin, idleTimeoutMax)){
+        // The limit is drawn once per idle; the int overload excludes the maximum, so with 3 and 5
+        // it is 3 or 4 seconds.
+        if(idleTimeout == 0){
+            idleTimeout = UnityEngine.Random.Range(idleTimeoutMin, idleTimeoutMax);
+        }
+        if(idleTimer > idleTimeout){
             playNewRandomIdle();
             idleTimer = 0;
+            idleTimeout = 0;
         }
 
         // The idle timer is paused from the hit until the reset below.
