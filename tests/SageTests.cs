@@ -320,7 +320,6 @@ public class SageTests : Scene
 		Assert.Equal(5f, ((SageFloatBlendEntryNodeSlot)copy.FindBlendGraph(graph.Guid).Nodes[0].Slots[1]).Min);
 
 		// A new default equal to the current value is taken.
-
 		height.Value = 6f;
 		height.DefaultValue = 6f;
 		Assert.Equal(6f, height.DefaultValue);
