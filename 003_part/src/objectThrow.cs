@@ -102,19 +102,15 @@ public class objectThrow : MonoBehaviour
 		vDir.y = vDir.y*upVectorScalar;
 		Rigidbody nRb = Instantiate(thrownObject, transform.position, UnityEngine.Random.rotation) as Rigidbody;
 
-		nRb.rigidbody.mass = 0.1f;
+		nRb.mass = 0.1f;
         
         Vector3 nPos = nRb.position;
         nPos.x = nPos.x+throwPosOffset.x;
-        nRb.position = nPos;
-        nPos = nRb.position;
         nPos.y = nPos.y+throwPosOffset.y;
-        nRb.position = nPos;
-        nPos = nRb.position;
         nPos.z = nPos.z+throwPosOffset.z;
         nRb.position = nPos;
 		
-        nRb.rigidbody.AddForce(vDir*throwForce*fVel);
+        nRb.AddForce(vDir*throwForce*fVel);
         // This name must equal objectTidy.tidyName for the copy to be destroyed.
         nRb.name = thrownObjectName;
 	}
