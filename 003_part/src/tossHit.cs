@@ -118,12 +118,12 @@ public class tossHit : MonoBehaviour
             // Each entry's z is the depth and x the half-width of the sideways range: (2, 0, 5)
             // puts the character at z = 5 with x between -2 and 2; y stays unchanged.
             int charPosRand = UnityEngine.Random.Range(0, charPositions.Length);
-            float charPosFloat = charPositions[charPosRand].z;
+            float charPosZ = charPositions[charPosRand].z;
 
-            float charRand = UnityEngine.Random.Range(-charPositions[charPosRand].x, charPositions[charPosRand].x);
+            float charPosX = UnityEngine.Random.Range(-charPositions[charPosRand].x, charPositions[charPosRand].x);
             Vector3 charPos = characterTarget.transform.position;
-            charPos.x = charRand;
-            charPos.z = charPosFloat;
+            charPos.x = charPosX;
+            charPos.z = charPosZ;
             characterTarget.transform.position = charPos;
 
             idleToPlay = UnityEngine.Random.Range(0, idleAnims.Length);
