@@ -54,8 +54,7 @@ public class PlaybackInteraction : MonoBehaviour
     private float rotateZ;
 
     /// <summary>
-    /// Must match the device name passed to Microphone.Start in talkRecord, or End and IsRecording
-    /// address a different device.
+    /// The device that talkRecord's Microphone.Start and the End and IsRecording calls address.
     /// </summary>
     private string MIC_TAG = "Built-in Microphone";
 
@@ -154,7 +153,7 @@ public class PlaybackInteraction : MonoBehaviour
 
         if(recordBool){
             // A looping 10 s clip at 24000 Hz, so audio older than 10 s is overwritten.
-            recordClip = Microphone.Start("Built-in Microphone", true, 10, 24000); //This example records to an AudioClip with a duration of 10 seconds.
+            recordClip = Microphone.Start(MIC_TAG, true, 10, 24000); //This example records to an AudioClip with a duration of 10 seconds.
 
             listeningAnimToPlay = UnityEngine.Random.Range(0, listeningAnims.Length);
             characterTarget.animation.CrossFade(listeningAnims[listeningAnimToPlay].name, listeningCrossFade);
