@@ -79,6 +79,6 @@ public class SoldierInputHandlerCSharp : MonoBehaviour {
 			angle -= Mathf.PI;
 		}
 		
-		return 57.29578f * angle;
+		return Mathf.Rad2Deg * angle;
 	}
 }

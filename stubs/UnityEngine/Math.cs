@@ -300,8 +300,8 @@ namespace UnityEngine
 	public sealed class Mathf
 	{
 		public const float PI = (float)Math.PI;
-		internal const float Deg2Rad = PI / 180f;
-		internal const float Rad2Deg = 180f / PI;
+		public const float Deg2Rad = PI / 180f;
+		public const float Rad2Deg = 1f / Deg2Rad;
 
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Atan(float f) { return (float)Math.Atan(f); }
