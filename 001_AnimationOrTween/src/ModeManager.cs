@@ -442,9 +442,9 @@ void actionModeOn ()
     {
         if (tossModeOnBool == false)
         {
-            // Passing null stops recording on the default microphone device before the mini-game
-            // starts.
-            Microphone.End(null);
+            // MIC_TAG is null, which stops recording on the default microphone device before the
+            // mini-game starts.
+            Microphone.End(MIC_TAG);
             Debug.Log("TossModeON");
             keyboardModeTarget.SetActiveRecursively(false);
             keyboardModeTargetUI.SetActiveRecursively(false);
@@ -613,7 +613,7 @@ void actionModeOn ()
     void interactionOff()
     {
         // Stops the default microphone so recording does not continue into a non-interactive mode.
-        Microphone.End(null);
+        Microphone.End(MIC_TAG);
         interactiveModeTarget.SetActiveRecursively(false);
         interactiveModeTargetUI.SetActiveRecursively(false);
         interactiveHeadModeTarget.SetActiveRecursively(false);
