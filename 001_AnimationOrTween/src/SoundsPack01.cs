@@ -466,8 +466,8 @@ public class SoundsPack01 : MonoBehaviour
 		}
 		else
 		{
-			// The random index is drawn from idleAnimationClips.Length only, but lines 432-434
-			// also read idlePropAnimationClips at that index.
+			// The random index is drawn from idleAnimationClips.Length only, but the last check
+			// below also reads idlePropAnimationClips at that index.
 			character.animation.PlayQueued(idleAnimationClips[idleAnimToPlay].name, QueueMode.CompleteOthers);
 			if(characterProp != null)
 			{
