@@ -402,9 +402,7 @@ public class InteractiveMode : MonoBehaviour {
 				fTotal	+=  m_fSamples[ i ] * m_fSamples[ i ] ;
 			
 			// get energy average
-			float fResult	=	Mathf.Sqrt( fTotal / SAMPLECOUNT );
-			
-			return fResult;
+			return Mathf.Sqrt( fTotal / SAMPLECOUNT );
 		}
 	}
 	
