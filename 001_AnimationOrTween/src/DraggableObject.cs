@@ -107,10 +107,10 @@ public class DraggableObject : MonoBehaviour
 	void DragMove (Vector2 fingerPos, Vector2 delta){
 		if (m_dragging){
 			Vector3 endPosScreen = new Vector3(fingerPos.x, fingerPos.y, m_fixedDepth);
-			Vector3 m_endPosWorld = m_camera.ScreenToWorldPoint(endPosScreen);
+			Vector3 endPosWorld = m_camera.ScreenToWorldPoint(endPosScreen);
 
 			// Show dragged distance as an offset from the object's starting position, for correct rotation
-			m_camTargetPosition = m_camTargetStart - (m_endPosWorld - m_startPosWorld);
+			m_camTargetPosition = m_camTargetStart - (endPosWorld - m_startPosWorld);
 			
 			// Lerping is probably not necessary when being very accurate with drags
 			if(m_cameraTarget != null){
