@@ -69,7 +69,7 @@ namespace SageInternal
 			if (Graph.Status != SageStatus.Stopped)
 			{
 				EnableAnimState();
-				SetAnimState(0.0f, FinalSpeed, BlendGraph.ParentGraph.Layer, (AnimationBlendMode)BlendGraph.ParentGraph.BlendMode, BlendGraph.WrapMode, false);
+				SetAnimState(0.0f, FinalSpeed, BlendGraph.ParentGraph.Layer, BlendGraph.ParentGraph.BlendMode, BlendGraph.WrapMode, false);
 			}
 		}
 
@@ -121,13 +121,13 @@ namespace SageInternal
 			if (newStatus == SageStatus.Starting)
 			{
 				EnableAnimState();
-				SetAnimState(0f, FinalSpeed, BlendGraph.ParentGraph.Layer, (AnimationBlendMode)BlendGraph.ParentGraph.BlendMode, BlendGraph.WrapMode, true);
+				SetAnimState(0f, FinalSpeed, BlendGraph.ParentGraph.Layer, BlendGraph.ParentGraph.BlendMode, BlendGraph.WrapMode, true);
 			}
 			else if (newStatus == SageStatus.Stopped)
 			{
 				// Speed is reset to 1 before disabling so a later start does not inherit the
 				// graph's speed.
-				SetAnimState(0f, 1f, BlendGraph.ParentGraph.Layer, (AnimationBlendMode)BlendGraph.ParentGraph.BlendMode, BlendGraph.WrapMode, true);
+				SetAnimState(0f, 1f, BlendGraph.ParentGraph.Layer, BlendGraph.ParentGraph.BlendMode, BlendGraph.WrapMode, true);
 				DisableAnimState();
 			}
 		}
@@ -208,7 +208,7 @@ namespace SageInternal
 				if (fFinalWeight != m_fPreviousFinalWeight || 
 					fFinalSpeed != m_fPreviousFinalSpeed)
 				{
-					SetAnimState(fFinalWeight, fFinalSpeed, BlendGraph.ParentGraph.Layer, (AnimationBlendMode)BlendGraph.ParentGraph.BlendMode, BlendGraph.WrapMode, true);
+					SetAnimState(fFinalWeight, fFinalSpeed, BlendGraph.ParentGraph.Layer, BlendGraph.ParentGraph.BlendMode, BlendGraph.WrapMode, true);
 				}
 
 				// Outside play mode the Animation component does not advance, so time is stepped
