@@ -154,7 +154,7 @@ namespace SageInternal
 			{
 				// An unlinked weight port counts as full weight, so an unwired clip still plays at
 				// the graph's weight.
-				if (Inputs.Count > 0 && Inputs[0].Links.Count > 0)
+				if (Inputs.Count > 0 && Inputs[mc_nWeightInputPortIndex].Links.Count > 0)
 					return m_fInputWeight;
 				else
 					return 1.0f;
@@ -167,7 +167,7 @@ namespace SageInternal
 			{
 				// Mathf.Lerp clamps the input to 0..1, so speed always stays between BaseSpeed and
 				// MaxSpeed.
-				if (Inputs.Count > 1 && Inputs[1].Links.Count > 0)
+				if (Inputs.Count > 1 && Inputs[mc_nSpeedInputPortIndex].Links.Count > 0)
 					return Mathf.Lerp(BaseSpeed, MaxSpeed, m_fInputSpeed);
 				else
 					return BaseSpeed;
@@ -241,7 +241,7 @@ namespace SageInternal
 				}
 				
 				if (Outputs.Count > 0)
-					Outputs[0].Value = GetAnimTime();
+					Outputs[mc_nTimeOutputPortIndex].Value = GetAnimTime();
 
 				// Movement only in play mode and only while weight, speed and the movement amount
 				// are all nonzero.

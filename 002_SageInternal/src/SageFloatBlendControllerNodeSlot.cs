@@ -97,7 +97,7 @@ namespace SageInternal
 					{
 						//Force this value to 0 to prevent cruft
 						if(entrySlot.Outputs.Count > 0)
-							entrySlot.Outputs[0].Value = 0f;
+							entrySlot.Outputs[mc_nOutputBlendPortIndex].Value = 0f;
 					}
 				}
 			}
