@@ -66,21 +66,21 @@ namespace SageInternal
 				//... Set the name of the animation clip as retrieved
 				// from the SageAnimListStateCollectionNodeSlot
 
-				var node = BlendGraph.Nodes[0].Slots[0] as SageAnimationClipNodeSlot;
+				var animNodeSlot = BlendGraph.Nodes[0].Slots[0] as SageAnimationClipNodeSlot;
 				// The collection is expected in the second slot of the same node. If it is
 				// missing, the clip keeps its current settings.
-				var instancingListSlot = Parent.Slots[1] as SageAnimListStateCollectionNodeSlot;
+				var animListSlot = Parent.Slots[1] as SageAnimListStateCollectionNodeSlot;
 
 
-				if (instancingListSlot.AnimCount > 0)
+				if (animListSlot.AnimCount > 0)
 				{
 					// First sum up the avaliable chances
 					float fChanceSum = 0.0f;
 					// The chances are summed so that one random value can pick an entry in
 					// proportion to its weight.
-					for (int i = 0; i < instancingListSlot.AnimCount; i++)
+					for (int i = 0; i < animListSlot.AnimCount; i++)
 					{
-						fChanceSum += instancingListSlot.AnimList[i].m_fAnimChance;
+						fChanceSum += animListSlot.AnimList[i].m_fAnimChance;
 					}
 
 					// Now randomly pick one from the list
@@ -92,9 +92,9 @@ namespace SageInternal
 					// example, chances 1 and 3 sum to 4: a roll of 0.5 picks entry 0, and a roll
 					// of 2.5 picks entry 1. A zero sum always picks entry 0.
 					int nResultIndex = 0;
-					for (int i = 0; i < instancingListSlot.AnimCount; i++)
+					for (int i = 0; i < animListSlot.AnimCount; i++)
 					{
-						fChanceSum += instancingListSlot.AnimList[i].m_fAnimChance;
+						fChanceSum += animListSlot.AnimList[i].m_fAnimChance;
 
 						// This is the animation we wanted
 						if (fRandom <= fChanceSum)
@@ -105,15 +105,15 @@ namespace SageInternal
 					}
 
 					// Set the values for the child animation
-					node.BaseSpeed = instancingListSlot.AnimList[nResultIndex].m_fAnimSpeed;
+					animNodeSlot.BaseSpeed = animListSlot.AnimList[nResultIndex].m_fAnimSpeed;
 					// The slot name is used as the clip name, so this changes which clip plays.
-					node.Name = instancingListSlot.AnimList[nResultIndex].m_szAnimName;
-					node.ApplyMovement = instancingListSlot.AnimList[nResultIndex].m_bAnimApplyMovement;
-					node.MovementAmount = instancingListSlot.AnimList[nResultIndex].m_oAnimMovementAmount;
+					animNodeSlot.Name = animListSlot.AnimList[nResultIndex].m_szAnimName;
+					animNodeSlot.ApplyMovement = animListSlot.AnimList[nResultIndex].m_bAnimApplyMovement;
+					animNodeSlot.MovementAmount = animListSlot.AnimList[nResultIndex].m_oAnimMovementAmount;
 
 					// base.Start runs after this, so the blend graph starts with the newly chosen
 					// clip.
-					instancingListSlot.LastAnimIndex = nResultIndex;
+					animListSlot.LastAnimIndex = nResultIndex;
 				}
 			}
 

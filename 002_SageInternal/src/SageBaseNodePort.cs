@@ -185,11 +185,11 @@ namespace SageInternal
         #region Public methods
         public SageBaseNodePort(
 			SageNodePortDirection portDirection,
-			SageVariableType VariableType,
+			SageVariableType variableType,
 			bool singleLink)
 		{
 			m_ePortDirection = portDirection;
-			m_eVariableType = VariableType;
+			m_eVariableType = variableType;
 			m_bSingleLink = singleLink;
 		}
 

@@ -171,19 +171,19 @@ namespace SageInternal
 				// cast without range checks.
 				SageNodePortType type = (SageNodePortType)config.NodePortInputs[i].NodePortConfig.Ints.Get("PortType", 0);
 				SageVariableType vtype = (SageVariableType)config.NodePortInputs[i].NodePortConfig.Ints.Get("VariableType", (int)SageVariableType.Float);
-				SageNodePortDirection div = (SageNodePortDirection)config.NodePortInputs[i].NodePortConfig.Ints.Get("PortDirection", 0);
+				SageNodePortDirection direction = (SageNodePortDirection)config.NodePortInputs[i].NodePortConfig.Ints.Get("PortDirection", 0);
 				// Which list the new port lands in depends on its stored direction through
 				// AddPort, not on which config list it came from.
-				SageFactory.CreateNodePort(this, type, vtype, div, config.NodePortInputs[i]);
+				SageFactory.CreateNodePort(this, type, vtype, direction, config.NodePortInputs[i]);
 			}
 			for(int i = 0; i < config.NodePortOutputs.Count; i++)
 			{
 				SageNodePortType type = (SageNodePortType)config.NodePortOutputs[i].NodePortConfig.Ints.Get("PortType", 0);
 				SageVariableType vtype = (SageVariableType)config.NodePortOutputs[i].NodePortConfig.Ints.Get("VariableType", (int)SageVariableType.Float);
-				SageNodePortDirection div = (SageNodePortDirection)config.NodePortOutputs[i].NodePortConfig.Ints.Get("PortDirection", 0);
+				SageNodePortDirection direction = (SageNodePortDirection)config.NodePortOutputs[i].NodePortConfig.Ints.Get("PortDirection", 0);
 				// Outputs are created after inputs, so ports keep their saved order within each
 				// list.
-				SageFactory.CreateNodePort(this, type, vtype, div, config.NodePortOutputs[i]);
+				SageFactory.CreateNodePort(this, type, vtype, direction, config.NodePortOutputs[i]);
 			}
 		}
 		

@@ -425,12 +425,12 @@ namespace SageInternal
 								{
 									if (link.Target.Parent.Parent is SageBaseStateNode)
 									{
-										SageBaseStateNodeSlot tempSyncStateNodeSlot = link.Target.Parent as SageBaseStateNodeSlot;
-										SageBaseStateNode tempSyncStateNode = link.Target.Parent.Parent as SageBaseStateNode;
-										if (tempSyncStateNodeSlot.InCost >= 0 && tempSyncStateNodeSlot.InCost < outCost)
+										SageBaseStateNodeSlot targetStateNodeSlot = link.Target.Parent as SageBaseStateNodeSlot;
+										SageBaseStateNode targetStateNode = link.Target.Parent.Parent as SageBaseStateNode;
+										if (targetStateNodeSlot.InCost >= 0 && targetStateNodeSlot.InCost < outCost)
 										{
-											outCost = tempSyncStateNodeSlot.InCost;
-											connectedNode = tempSyncStateNode;
+											outCost = targetStateNodeSlot.InCost;
+											connectedNode = targetStateNode;
 										}
 									}
 								}
