@@ -69,7 +69,7 @@ namespace SageInternal
 			if (Graph.Status != SageStatus.Stopped)
 			{
 				EnableAnimState();
-				SetAnimState(0.0f, FinalSpeed, BlendGraph.ParentGraph.Layer, (AnimationBlendMode)BlendGraph.ParentGraph.BlendMode, BlendGraph.WrapMode, false);
+				SetAnimState(0.0f, FinalSpeed, BlendGraph.ParentGraph.Layer, BlendGraph.ParentGraph.BlendMode, BlendGraph.WrapMode, false);
 			}
 		}
 
@@ -121,13 +121,13 @@ namespace SageInternal
 			if (newStatus == SageStatus.Starting)
 			{
 				EnableAnimState();
-				SetAnimState(0f, FinalSpeed, BlendGraph.ParentGraph.Layer, (AnimationBlendMode)BlendGraph.ParentGraph.BlendMode, BlendGraph.WrapMode, true);
+				SetAnimState(0f, FinalSpeed, BlendGraph.ParentGraph.Layer, BlendGraph.ParentGraph.BlendMode, BlendGraph.WrapMode, true);
 			}
 			else if (newStatus == SageStatus.Stopped)
 			{
 				// Speed is reset to 1 before disabling so a later start does not inherit the
 				// graph's speed.
-				SetAnimState(0f, 1f, BlendGraph.ParentGraph.Layer, (AnimationBlendMode)BlendGraph.ParentGraph.BlendMode, BlendGraph.WrapMode, true);
+				SetAnimState(0f, 1f, BlendGraph.ParentGraph.Layer, BlendGraph.ParentGraph.BlendMode, BlendGraph.WrapMode, true);
 				DisableAnimState();
 			}
 		}
@@ -154,7 +154,7 @@ namespace SageInternal
 			{
 				// An unlinked weight port counts as full weight, so an unwired clip still plays at
 				// the graph's weight.
-				if (Inputs.Count > 0 && Inputs[0].Links.Count > 0)
+				if (Inputs.Count > 0 && Inputs[mc_nWeightInputPortIndex].Links.Count > 0)
 					return m_fInputWeight;
 				else
 					return 1.0f;
@@ -167,7 +167,7 @@ namespace SageInternal
 			{
 				// Mathf.Lerp clamps the input to 0..1, so speed always stays between BaseSpeed and
 				// MaxSpeed.
-				if (Inputs.Count > 1 && Inputs[1].Links.Count > 0)
+				if (Inputs.Count > 1 && Inputs[mc_nSpeedInputPortIndex].Links.Count > 0)
 					return Mathf.Lerp(BaseSpeed, MaxSpeed, m_fInputSpeed);
 				else
 					return BaseSpeed;
@@ -208,7 +208,7 @@ namespace SageInternal
 				if (fFinalWeight != m_fPreviousFinalWeight || 
 					fFinalSpeed != m_fPreviousFinalSpeed)
 				{
-					SetAnimState(fFinalWeight, fFinalSpeed, BlendGraph.ParentGraph.Layer, (AnimationBlendMode)BlendGraph.ParentGraph.BlendMode, BlendGraph.WrapMode, true);
+					SetAnimState(fFinalWeight, fFinalSpeed, BlendGraph.ParentGraph.Layer, BlendGraph.ParentGraph.BlendMode, BlendGraph.WrapMode, true);
 				}
 
 				// Outside play mode the Animation component does not advance, so time is stepped
@@ -241,7 +241,7 @@ namespace SageInternal
 				}
 				
 				if (Outputs.Count > 0)
-					Outputs[0].Value = GetAnimTime();
+					Outputs[mc_nTimeOutputPortIndex].Value = GetAnimTime();
 
 				// Movement only in play mode and only while weight, speed and the movement amount
 				// are all nonzero.
