@@ -89,7 +89,7 @@ public class TableUtils : MonoBehaviour {
 		if(table != null && table.ContainsKey(strKey) && table[strKey] != null)
 		{
 			// Any non-null value comes back as its text.
-			return (string)table[strKey].ToString();
+			return table[strKey].ToString();
 		}
 		return string.Empty;
 	}

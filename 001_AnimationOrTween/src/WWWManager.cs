@@ -57,7 +57,7 @@ public class WWWManager : MonoBehaviour {
 	{
 		// Returns whatever MiniJSON produces: a Hashtable, an ArrayList, a scalar, or null.
 		string strDecodedResponse = WWW.UnEscapeURL(strResponse);
-		return (object) MiniJSON.JsonDecode(strDecodedResponse);
+		return MiniJSON.JsonDecode(strDecodedResponse);
 	}
 
 	/// <summary>
@@ -69,7 +69,7 @@ public class WWWManager : MonoBehaviour {
 	public object GetServerResponseObject(string strResponse)
 	{		
 		string strDecodedResponse = WWW.UnEscapeURL(strResponse);
-		return (object) MiniJSON.JsonDecode(strDecodedResponse);
+		return MiniJSON.JsonDecode(strDecodedResponse);
 	}
 
 
