@@ -162,8 +162,7 @@ public class AppManager : MonoBehaviour
     // -----------------------------------------------------
     public static string UserDataUrl(string strPrefix, string strFBid)
     {
-        string strUserQueryUrl = GetUserQueryUrl() + strPrefix + strFBid;
-        return strUserQueryUrl;
+        return GetUserQueryUrl() + strPrefix + strFBid;
     }
 	
 	// -----------------------------------------------------
@@ -171,9 +170,7 @@ public class AppManager : MonoBehaviour
 	// -----------------------------------------------------
 	public static string APIUrl(string apiCall)
 	{
-		string fullUrl = Server + USER_QUERY + apiCall;
-		
-		return fullUrl;	
+		return Server + USER_QUERY + apiCall;
 	}
 		
 #endregion Properties

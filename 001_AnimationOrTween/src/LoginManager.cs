@@ -92,11 +92,7 @@ public class LoginManager : MonoBehaviour
     /// </summary>
     private bool FacebookReady()
     {
-        bool bReady = true;
-
-        bReady = (FacebookAndroid.isSessionValid() && (FacebookAndroid.getAccessToken().Length > 0));
-
-        return bReady;
+        return (FacebookAndroid.isSessionValid() && (FacebookAndroid.getAccessToken().Length > 0));
     }
 
     private void LoginToFacebook()

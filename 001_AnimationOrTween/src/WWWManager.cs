@@ -43,8 +43,7 @@ public class WWWManager : MonoBehaviour {
 		// The response is URL-unescaped before JSON decoding. A top-level JSON array makes this
 		// cast throw, while a null decode result passes through as null.
 		string strDecodedResponse = WWW.UnEscapeURL(strResponse);
-		Hashtable jsonObj = (Hashtable)MiniJSON.JsonDecode(strDecodedResponse);
-		return jsonObj;
+		return (Hashtable)MiniJSON.JsonDecode(strDecodedResponse);
 	}
 	
 	/// <summary>
