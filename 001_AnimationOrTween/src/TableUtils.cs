@@ -99,15 +99,15 @@ public class TableUtils : MonoBehaviour {
 		{
 			ArrayList list = table[strKey] as ArrayList;
 			// Throws when the value is not an ArrayList, and also when an element is not a string.
-			string[] zombieList = new string[list.Count];
+			string[] stringArray = new string[list.Count];
 			
 			int count = 0;
-			foreach(string zombieName in list)
+			foreach(string item in list)
 			{
-				zombieList[count++] = zombieName;
+				stringArray[count++] = item;
 			}
 			
-			return zombieList;
+			return stringArray;
 		}
 		
 		Debug.Log("GetStringArray : can't get " + strKey);
