@@ -199,9 +199,9 @@ public class AppManager : MonoBehaviour
 	}
 	
 	// Set non-static version
-	public void SetPageURL(object obj)
+	public void SetPageURL(object pageURL)
 	{
-		SetPageURL(obj.ToString());
+		SetPageURL(pageURL.ToString());
 	}
 
 	public static void SetPageURL(string strURL)
@@ -209,21 +209,21 @@ public class AppManager : MonoBehaviour
 		string[] parts = strURL.Split('?');
 		if (parts.Length < 2)
 			return;
-		string[] url = parts[1].Split('&');
-		foreach(string str in url)
+		string[] args = parts[1].Split('&');
+		foreach(string arg in args)
 		{
-			string []val = str.Split('=');
-			if (val.Length < 2)
+			string []keyValue = arg.Split('=');
+			if (keyValue.Length < 2)
 				continue;
 			
-			switch (val[0])
+			switch (keyValue[0])
 			{
 			case "fbappid":
-				AppManager.FacebookAppID = val[1];
+				AppManager.FacebookAppID = keyValue[1];
 				Debug.Log("*** AppManager::SetPageURL : FacebookAppID = " + AppManager.FacebookAppID);
 				break;
 			case "hostname":
-				AppManager.Server = val[1];
+				AppManager.Server = keyValue[1];
 				Debug.Log("*** AppManager::SetPageURL : Server = " + AppManager.Server);
 				break;
 			}
@@ -235,8 +235,8 @@ public class AppManager : MonoBehaviour
 	private void TestSetPageURL()
 	{
 		//For a local run feed the stage page with data 
-		string dummyText1 = "test-site.example/Stage.swf";
-		string dummyText2 = "?fbappid=YOUR_TEST_FACEBOOK_APP_ID&hostname=test-server.example";
-		SetPageURL (dummyText1 + dummyText2);
+		string testPage = "test-site.example/Stage.swf";
+		string testQuery = "?fbappid=YOUR_TEST_FACEBOOK_APP_ID&hostname=test-server.example";
+		SetPageURL (testPage + testQuery);
 	}
 }
