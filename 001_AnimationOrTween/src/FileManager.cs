@@ -30,15 +30,15 @@ public class FileManager : MonoBehaviour {
     }
     public bool DataExists(string strDataKey)
     {
-        string sSourceFile1 = Application.streamingAssetsPath + "/" + strDataKey + ".txt";
-        string sTargetFile1 = Application.persistentDataPath + "/" + strDataKey + ".txt";
+        string sSourceFile = Application.streamingAssetsPath + "/" + strDataKey + ".txt";
+        string sTargetFile = Application.persistentDataPath + "/" + strDataKey + ".txt";
         // Copy over text file if not present in documents folder, just in case we're using a slightly older version than the sandbox editor
-        if (!System.IO.File.Exists(sTargetFile1) && System.IO.File.Exists(sSourceFile1))
+        if (!System.IO.File.Exists(sTargetFile) && System.IO.File.Exists(sSourceFile))
         {
-            System.IO.File.Copy(sSourceFile1, sTargetFile1);
+            System.IO.File.Copy(sSourceFile, sTargetFile);
 
         }
-        return System.IO.File.Exists(sTargetFile1);
+        return System.IO.File.Exists(sTargetFile);
     }
     public string ReadData(string strDataKey)
     {
