@@ -225,12 +225,12 @@ public class UploadManager : MonoBehaviour
 	}
 	public void EmailSupport()
 	{
-        string testDeviceID = LoginManager.Instance.DeviceID;
-        Debug.Log("user uuiD" + testDeviceID);
+        string deviceID = LoginManager.Instance.DeviceID;
+        Debug.Log("user uuiD" + deviceID);
         
         SharingUI.Instance.ShareLinkUI.SetActiveRecursively(false);
 		string subject = "Talking Skeleton support";
-		string body = "Device ID = " + testDeviceID + "     \n\n         YOUR MESSAGE HERE\n\n";
+		string body = "Device ID = " + deviceID + "     \n\n         YOUR MESSAGE HERE\n\n";
 		string support_email = "support@app.example";
 		EtceteraAndroid.showEmailComposer( support_email, subject, body, false, m_screenGrabPath );
 	}
@@ -386,10 +386,10 @@ public class UploadManager : MonoBehaviour
 		{
 			Debug.Log("completionHandler");
 			ResultLogger.logObject( result );
-		Hashtable t = (Hashtable)result;
-		if(t!=null && t.ContainsKey("id"))
+		Hashtable resultTable = (Hashtable)result;
+		if(resultTable!=null && resultTable.ContainsKey("id"))
 		{
-            m_uploadURL = "https://www.facebook.com/" + t["id"].ToString();
+            m_uploadURL = "https://www.facebook.com/" + resultTable["id"].ToString();
 			if(SharingUI.Instance != null && SharingUI.Instance.ShareLinkUI != null)
             SharingUI.Instance.ShareLinkUI.SetActiveRecursively(true);
 		}
