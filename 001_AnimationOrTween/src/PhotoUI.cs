@@ -74,7 +74,7 @@ public class PhotoUI : MonoBehaviour {
 		m_characterTransform.rotation = m_characterStartRot;
 		
 		m_gameFollowCam.enabled = true;
-		m_cameraTarget = m_gameFollowCam.target = m_cameraTarget;
+		m_gameFollowCam.target = m_cameraTarget;
 
 		m_photoInteraction.Freeze(false);
 		HideImagePlane();	
