@@ -517,9 +517,9 @@ public class UploadManager : MonoBehaviour
 		if( SharingUI.Instance.MessageTex != null)
 		{
 			SharingUI.Instance.MessageTex.enabled = true;
-			Material m = new Material(SharingUI.Instance.MessageTex.material);
-			m.mainTexture = m_screenGrabTex;
-			SharingUI.Instance.MessageTex.material = m;
+			Material messageMaterial = new Material(SharingUI.Instance.MessageTex.material);
+			messageMaterial.mainTexture = m_screenGrabTex;
+			SharingUI.Instance.MessageTex.material = messageMaterial;
 		}
 		SharingUI.Instance.ShareMediaUI.SetActiveRecursively(false);
 		
