@@ -43,8 +43,7 @@ public class WWWManager : MonoBehaviour {
 		// The response is URL-unescaped before JSON decoding. A top-level JSON array makes this
 		// cast throw, while a null decode result passes through as null.
 		string strDecodedResponse = WWW.UnEscapeURL(strResponse);
-		Hashtable jsonObj = (Hashtable)MiniJSON.JsonDecode(strDecodedResponse);
-		return jsonObj;
+		return (Hashtable)MiniJSON.JsonDecode(strDecodedResponse);
 	}
 	
 	/// <summary>
@@ -57,7 +56,7 @@ public class WWWManager : MonoBehaviour {
 	{
 		// Returns whatever MiniJSON produces: a Hashtable, an ArrayList, a scalar, or null.
 		string strDecodedResponse = WWW.UnEscapeURL(strResponse);
-		return (object) MiniJSON.JsonDecode(strDecodedResponse);
+		return MiniJSON.JsonDecode(strDecodedResponse);
 	}
 
 	/// <summary>
@@ -69,7 +68,7 @@ public class WWWManager : MonoBehaviour {
 	public object GetServerResponseObject(string strResponse)
 	{		
 		string strDecodedResponse = WWW.UnEscapeURL(strResponse);
-		return (object) MiniJSON.JsonDecode(strDecodedResponse);
+		return MiniJSON.JsonDecode(strDecodedResponse);
 	}
 
 
